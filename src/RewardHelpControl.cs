@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RewardHelpControl : DCAnimSimpleObject
+{
+	public void buttonAct_close()
+	{
+		quit();
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// The arrays are indexed per round.
+/// </summary>
+[Serializable]
+public class RoundData
+{
+	public int[] bucksReward;
+	public int[] coinReward;
+}
