@@ -130,4 +130,15 @@ public enum DCObjectType
 	
 	ptc_2x = 302,
 	ptc_speedLoader = 303
+	
+	// Other names the scripts use for the same objects (the leading comma keeps the line above as it was).
+	, switchControl = switchDlg,
+	infoMiniPopup = switchDlg,
+	cannotUseBucks = switchDlg,
+	// the switch dialog in its info form: the callers pass "info", an OK button only
+	tipBox = switchDlg,
+	confirmMessageDlg = switchDlg,
+	upgradeConfirme = upgradeConfirmDlg,
+	creditBucksInfoList = credit,
+	creditCoinInfoList = credit
 }

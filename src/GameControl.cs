@@ -1101,4 +1101,15 @@ public class GameControl : DCObject
 	{
 		isEventWindow = false;
 	}
+	
+	/// <summary>
+	/// Tournament numbers (tournamentType) that change how a round plays.
+	/// </summary>
+	public class Tournament
+	{
+		// targets stand on moving stands (GunNDoll)
+		public const int moveTargetNormal = 1;
+		// the daily event game: each bull's-eye counts toward the mission
+		public const int dailyMissionEasy = 4;
+	}
 }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DCHandler
+{
+	public delegate void Handler();
+	public delegate void CountHandler(int n);
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum DCMsgType
+{
+	ActionImpact = 0,
+	setColor,
+	switchMessage
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class LevelObject : MonoBehaviour
+{
+	public Vector3 positionO
+	{
+		get
+		{
+			return transform.position;
+		}
+	}
+}
