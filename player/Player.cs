@@ -101,7 +101,7 @@ public class Player
 			case "tilt": Input.SetAcceleration(new Vector3(F(a, 1), F(a, 2), a.Length > 3 ? F(a, 3) : 0)); break;
 			case "set": Set(Arg(a, 1), Arg(a, 2), string.Join(" ", a.Skip(3))); break;
 			case "click": GUILayout.Click(line.Trim().Substring(5).Trim()); Frame(); break;
-			case "scene": Engine.LoadScene(Arg(a, 1)); Frame(); break;
+			case "scene": Engine.Reset(); Engine.LoadScene(Arg(a, 1)); Frame(); break;
 			case "show": Output.Write(Show()); break;
 			default: throw new Exception("unknown command " + a[0]);
 			}
@@ -109,7 +109,7 @@ public class Player
 		catch(Exception e)
 		{
 			while(e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-			Output.WriteLine("error: " + e.Message);
+			Output.WriteLine("error: " + (e.GetType() == typeof(Exception) ? "" : e.GetType().Name + ": ") + e.Message);
 		}
 		Output.Flush();
 	}
@@ -147,7 +147,7 @@ public class Player
 		}
 	}
 
-	// OBJECT: a DCObjectType name (its started object) or a GameObject name (active first)
+	// OBJECT: a DCObjectType name (its started object) or the name of an active GameObject
 	public static GameObject Find(string name)
 	{
 		DCObjectType type;
@@ -156,8 +156,7 @@ public class Player
 			DCObject o = Started(type);
 			if(o != null) return o.gameObject;
 		}
-		List<Transform> all = Engine.Roots().SelectMany(r => Walk(r.transform)).Where(t => t.name == name).ToList();
-		Transform found = all.FirstOrDefault(t => t.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
+		Transform found = Engine.Roots().SelectMany(r => Walk(r.transform)).FirstOrDefault(t => t.name == name && t.gameObject.activeInHierarchy);
 		if(found == null) throw new Exception("no object " + name + " on screen");
 		return found.gameObject;
 	}
@@ -232,10 +231,11 @@ public class Player
 				{
 					if(!o.isStarted || !o.enabled || !o.gameObject.activeInHierarchy) continue;
 					if(o is TargetControl) targets.Add(Target((TargetControl)o));
-					else Dump(o.gameObject, 0, o.GetType().Name, sb);
+					else Dump(o.gameObject, 0, o.GetType().Name, sb, false);
 				}
 			}
-			else if(!Dump(root, 0, null, sb) && Extras.ListObjects && listed++ < 12) sb.AppendLine(Brief(root));
+			else if(!Extras.ListObjects) Dump(root, 0, null, sb, false);
+			else if(listed++ < 12) Dump(root, 0, null, sb, true);
 		}
 		if(listed > 12) sb.AppendLine("... " + (listed - 12) + " more objects");
 		if(targets.Count > 0) sb.Append("targets: ").AppendLine(string.Join("  ", targets));
@@ -273,14 +273,41 @@ public class Player
 		return s;
 	}
 
+	static readonly Regex place = new Regex("anchor|pos|point|area|cam", RegexOptions.IgnoreCase);
+
+	// the plain objects the component switches on and off (its GameObject fields) that are shown
+	static IEnumerable<string> Shown(object o, string prefix)
+	{
+		foreach(FieldInfo f in o.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			if(place.IsMatch(f.Name)) continue;
+			object v = f.GetValue(o);
+			if(v is GameObject && On((GameObject)v) && !(o is Component && ((Component)o).gameObject == (GameObject)v)) yield return prefix + f.Name;
+			GameObject[] a = v as GameObject[];
+			if(a != null && a.Any(On)) yield return prefix + f.Name + "[" + string.Join(",", Enumerable.Range(0, a.Length).Where(i => On(a[i]))) + "]";
+			Array arr = v as Array;
+			if(arr == null || a != null || !f.FieldType.GetElementType().IsDefined(typeof(SerializableAttribute), false) || f.FieldType.GetElementType().IsValueType) continue;
+			for(int i = 0; i < arr.Length; i++)
+			{
+				if(arr.GetValue(i) != null) foreach(string s in Shown(arr.GetValue(i), prefix + f.Name + "[" + i + "].")) yield return s;
+			}
+		}
+	}
+
+	static bool On(GameObject g)
+	{
+		return g != null && g.activeInHierarchy && g.GetComponent<UIWidget>() == null;
+	}
+
 	static readonly Regex markup = new Regex(@"\[([0-9a-fA-F]{6}|-|/?s)\]");
 
 	// one object's visible texts, sprites, sliders and buttons, children indented under it; false when it shows nothing
-	static bool Dump(GameObject go, int depth, string header, StringBuilder sb)
+	static bool Dump(GameObject go, int depth, string header, StringBuilder sb, bool brief)
 	{
 		List<string> items = new List<string>();
 		foreach(Component c in go.GetComponents<Component>())
 		{
+			if(c is UILabel && string.IsNullOrEmpty(((UILabel)c).text)) continue;
 			if(c is UILabel) items.Add("\"" + markup.Replace(((UILabel)c).text ?? "", "").Replace("\n", " / ") + "\"");
 			else if(c is UISprite)
 			{
@@ -297,16 +324,24 @@ public class Player
 				if(extraButtons.TryGetValue(c.GetType().Name, out extra)) names = names.Concat(extra.Split(','));
 				string list = string.Join(" ", names.Distinct());
 				if(list.Length > 0) items.Add("buttons: " + list);
+				string on = string.Join(" ", Shown(c, ""));
+				if(on.Length > 0) items.Add("shown: " + on);
 			}
 		}
 		StringBuilder inner = new StringBuilder();
+		int n = 0;
 		foreach(Transform child in go.transform)
 		{
-			if(child.gameObject.activeSelf) Dump(child.gameObject, depth + 1, null, inner);
+			if(child.gameObject.activeSelf && (!brief || (depth < 1 && n++ < 8))) Dump(child.gameObject, depth + 1, null, inner, brief);
 		}
-		if(items.Count == 0 && inner.Length == 0 && header == null) return false;
+		if(items.Count == 0 && inner.Length == 0 && header == null && !brief) return false;
 		string pad = new string(' ', depth * 2);
-		string name = header != null ? go.name + " (" + header + ")" : go.name;
+		string name = brief ? Brief(go) : header != null ? go.name + " (" + header + ")" : go.name;
+		if(brief && items.Count == 0 && inner.Length == 0)
+		{
+			sb.Append(pad).AppendLine(name);
+			return true;
+		}
 		if(items.Count == 1 && inner.Length == 0) sb.Append(pad).Append(name).Append(": ").AppendLine(items[0]);
 		else
 		{

@@ -1,6 +1,5 @@
 // The scene file's part: builds the game's scenes from the real classes, as Unity's scene files held them.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -31,9 +30,8 @@ public static class Scenes
 		+ "pumpkinEventPop=PumpkinEventPopControl eventGamePop=EventPopControl eventGameSuccess=EventGameSuccessControl eventGameFailed=EventFailedControl "
 		+ "missionWindow=MissionWindowControl cloudSave=CloudSaveManager cloudLoad=CloudLoadManager aimSystem=AimSystem arrow=ArrowControl*4 "
 		+ "targetProvider=TargetProvider playModel=DummyPlayControl "
-		+ "comboMessage=MessageControl*4 bullsEyeMessage=MessageControl*3 doubleMessage=MessageControl tripleMessage=MessageControl "
-		+ "messageBoost2x=MessageControl messageSpeedloader=MessageControl instantMessage=MessageControl "
-		+ "ptcFireWork=ParticleControl*2 ptc_firework=ParticleControl*2 ptc_explosion=ParticleControl ptc_2x=ParticleControl ptc_speedLoader=ParticleControl "
+		+ "comboMessage=MessageControl*4 bullsEyeMessage=MessageControl*3 messageBoost2x=MessageControl messageSpeedloader=MessageControl "
+		+ "ptcFireWork=ParticleControl*2 ptc_explosion=ParticleControl ptc_2x=ParticleControl ptc_speedLoader=ParticleControl "
 		+ "item_genarade=TargetControl item_x2=TargetControl item_speedLoader=TargetControl pumpkin=pumpkinControl*2 "
 		+ "bottle=bottleControl*4 bottle2=bottleControl*3 window=bottleControl*3 "
 		+ "bottle_frag=FragmentControl*3 bottle2_frag=FragmentControl*2 window_frag=FragmentControl*2 pumpkin_frag=FragmentControl*2";
@@ -56,7 +54,8 @@ public static class Scenes
 	// one-shot objects: their default clip's events (impact time, end time)
 	static readonly Dictionary<string, float[]> oneShots = new Dictionary<string, float[]>
 	{
-		{ "loading", new[] { 0.5f, 1f } }, { "countAnim", new[] { 0.5f, 1f } }, { "MessageControl", new[] { -1f, 1f } }
+		{ "loading", new[] { 0.5f, 1f } }, { "countAnim", new[] { 0.5f, 1f } }, { "MessageControl", new[] { -1f, 1f } },
+		{ "pumpkinEventPop", new[] { -1f, 1.5f } }, { "timeScaleAnimator", new[] { -1f, 1f } }
 	};
 
 	static Dictionary<string, string> Table(string s)
@@ -170,17 +169,31 @@ public static class Scenes
 		if(obj is ShopControl) LoadInspector(obj, "ShopControl");
 		float[] ev;
 		if(oneShots.TryGetValue(type, out ev) || oneShots.TryGetValue(cls, out ev)) Clip(go, "pop", true, ev[0], ev[1]);
-		if(obj is bottleControl)
-		{
-			bottleControl bc = (bottleControl)obj;
-			string baseKind = type.Replace("_nb", "");
-			bc.fragType = (DCObjectType)Enum.Parse(typeof(DCObjectType), baseKind + "_frag");
-		}
+		if(obj is bottleControl) ((bottleControl)obj).fragType = (DCObjectType)Enum.Parse(typeof(DCObjectType), type + "_frag");
 		if(obj is ArrowControl)
 		{
 			go.tag = "ball";
 			go.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 1f);
 			go.AddComponent<Rigidbody>();
+		}
+		BulletUIControl bu = obj as BulletUIControl;
+		if(bu != null)
+		{
+			// drum i holds 6 + i bullets
+			for(int i = 0; i < bu.bullets.Length; i++)
+			{
+				GameObject[] b = bu.bullets[i].bullets;
+				b[0].transform.parent.parent = bu.jacketObject[i].transform;
+				for(int j = 6 + i; j < b.Length; j++) b[j].SetActive(false);
+				bu.bullets[i].bullets = b.Take(6 + i).ToArray();
+			}
+		}
+		ShopControl shop = obj as ShopControl;
+		if(shop != null)
+		{
+			// the bucks and coin slots sit on tab panel 0, the gun slots on panel 1
+			foreach(ItemControl ic in shop.cashItemSlot) ic.transform.parent = shop.itemTab[0].transform;
+			foreach(ItemControl ic in shop.gunItemSlot) ic.transform.parent = shop.itemTab[1].transform;
 		}
 		FragmentControl fc = obj as FragmentControl;
 		if(fc != null)
@@ -263,7 +276,7 @@ public static class Scenes
 			if(t == typeof(ParticleSystem)) go.AddComponent<MeshRenderer>();
 			return go.GetComponent(t);
 		}
-		if(element && t.IsClass && t.IsSerializable)
+		if(element && t.IsClass && t.IsDefined(typeof(SerializableAttribute), false))
 		{
 			object x = Activator.CreateInstance(t);
 			Fill(x, Child(under, name), owner);
@@ -278,6 +291,7 @@ public static class Scenes
 		Animation anim = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
 		AnimationClip clip = new AnimationClip();
 		clip.name = name;
+		clip.length = Mathf.Max(end, 0.3f);
 		if(impact >= 0) clip.AddEvent(new AnimationEvent { time = impact, functionName = "actionImpactAction" });
 		if(end >= 0) clip.AddEvent(new AnimationEvent { time = end, functionName = "actionEndAction" });
 		anim.AddClip(clip, name);
