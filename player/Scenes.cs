@@ -42,7 +42,7 @@ public static class Scenes
 		+ "SelectTournamentControl.lockObject=3 SelectTournamentControl.tournamnetMark=3 SelectTournamentControl.stillSprite=3 "
 		+ "BulletUIControl.jacketObject=3 BulletUIControl.bullets=3 BulletObject.bullets=8 MainUIControl.prevScoreLabel=3 MainUIControl.myScoreLabel=3 "
 		+ "MainUIControl.nextScoreLabel=3 MessageControl.startTween=1 PumpkinEventPopControl.remainBucksIcon=3 TournamentInfoControl.tournamentWinLabel=3 "
-		+ "TournamentIntroControl.tournamentSpriteName=5 TournamentSimpleInfoControl.markName=5 RampWarningObject.arrowList=4 TargetProvider.spawnPoint=8";
+		+ "TournamentIntroControl.tournamentSpriteName=5 TournamentSimpleInfoControl.markName=5 RampWarningObject.arrowList=4 TargetProvider.spawnPoint=8 GameStatControl.statLabel=4";
 
 	// Class[.field]=clip,clip: the clips the scripts Play by name on that object
 	const string clips = "MainUIControl.myScoreAnchor=ui-mainUI-rankUp,ui-mainUI-rankDown MainUIControl.prevScoreAnchor=ui-mainUI-rankUp,ui-mainUI-rankDown "
