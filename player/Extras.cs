@@ -21,6 +21,7 @@ public static class Extras
 		Add("quitFlag", QuitFlag);
 		Add("attachToBullet", AttachToBullet);
 		Add("roundBox", RoundBox);
+		Add("spritePiece", () => ((SpritePieceControl)PlayScene(typeof(SpritePieceControl), DCObjectType.DCDefault)).ptcSprite.spriteName = "spark");
 	}
 
 	static void Add(string name, Action build)
@@ -45,20 +46,25 @@ public static class Extras
 	}
 
 	// the main scene; once the title is up, a round of tournament 1 is set up and the object started
-	static void PlayScene(Type t, DCObjectType type)
+	static DCObject PlayScene(Type t, DCObjectType type)
 	{
 		string name = Scenes.Current;
 		Scenes.BuildMainGlass();
 		Scenes.Current = name;
 		ListObjects = false;
 		PlayStarter ps = Scenes.Child(null, "starter").AddComponent<PlayStarter>();
-		if(t == null) return;
+		if(t == null)
+		{
+			ps.status = Scenes.Label(ps.gameObject, "status", "");
+			return null;
+		}
 		GameObject go = Scenes.Child(null, name);
 		go.SetActive(false);
 		DCObject o = (DCObject)go.AddComponent(t);
 		o.objectType = type;
 		Scenes.Fill(o, go, o);
 		ps.target = o;
+		return o;
 	}
 
 	static Mesh Cube()
@@ -160,17 +166,21 @@ public static class Extras
 	}
 }
 
-// starts the scene's object in a round once the title is up (what the game's flow does before play)
+// starts the scene's object in a round once the title is up (what the game's flow does before play),
+// quits it when the round's step is over, and shows the play model's score, life and coins
 public class PlayStarter : MonoBehaviour
 {
 	public DCObject target;
+	public UILabel status;
 	bool done;
 
 	void Update()
 	{
+		GameControl gc = GameControl.Instance;
+		if(done && target != null && target.isStarted && gc.gameStep != DCGameStep.stagePlay) target.quit();
+		if(done && status != null) status.text = string.Format("score {0}  life {1:0.0}  coins {2}", gc.userData.LastScore, gc.gameData.Life, gc.userData.CoinNum);
 		if(done || Player.Started(DCObjectType.titleMenu) == null) return;
 		done = true;
-		GameControl gc = GameControl.Instance;
 		DCObjectProvider.Instance.quitAllActivedObject();
 		gc.layer.quitAllContents();
 		gc.layer.removeAllContents();

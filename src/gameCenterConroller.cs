@@ -33,6 +33,7 @@ public class gameCenterConroller : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		Authenticate();
 	}
 	
 	// Update is called once per frame

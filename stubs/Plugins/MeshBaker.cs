@@ -17,7 +17,7 @@ public class MB3_TextureBaker : MonoBehaviour {
 		return objsToMesh;
 	}
 
-	// Gathers the objects' materials into the results and gives the objects the result material.
+	// Gathers the objects' materials into the results (the objects keep their own).
 	public void CreateAtlases(){
 		if(textureBakeResults == null) textureBakeResults = ScriptableObject.CreateInstance<MB2_TextureBakeResults>();
 		List<Material> mats = new List<Material>();
@@ -27,7 +27,6 @@ public class MB3_TextureBaker : MonoBehaviour {
 			foreach(Material m in r.sharedMaterials){
 				if(m != null && !mats.Contains(m)) mats.Add(m);
 			}
-			if(resultMaterial != null) r.sharedMaterial = resultMaterial;
 		}
 		textureBakeResults.materials = mats.ToArray();
 	}
