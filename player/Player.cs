@@ -229,7 +229,8 @@ public class Player
 			{
 				foreach(DCObject o in ProviderObjects())
 				{
-					if(!o.isStarted || !o.enabled || !o.gameObject.activeInHierarchy) continue;
+					// fragments fly while enabled (they never count as started)
+					if((!o.isStarted && !(o is FragmentControl)) || !o.enabled || !o.gameObject.activeInHierarchy) continue;
 					if(o is TargetControl) targets.Add(Target((TargetControl)o));
 					else Dump(o.gameObject, 0, o.GetType().Name, sb, false);
 				}
@@ -296,7 +297,8 @@ public class Player
 
 	static bool On(GameObject g)
 	{
-		return g != null && g.activeInHierarchy && g.GetComponent<UIWidget>() == null;
+		ClipVisibility v = g == null ? null : g.GetComponent<ClipVisibility>();
+		return g != null && g.activeInHierarchy && g.GetComponent<UIWidget>() == null && (v == null || !v.hidden);
 	}
 
 	static readonly Regex markup = new Regex(@"\[([0-9a-fA-F]{6}|-|/?s)\]");

@@ -62,7 +62,12 @@ public static class Scenes
 	{
 		return s.Split(' ').Select(t => t.Split('=')).ToDictionary(p => p[0], p => p[1]);
 	}
-	static readonly Dictionary<string, string> sizeTable = Table(sizes), clipTable = Table(clips);
+	// Class.field,field=parentField: widgets that sit under an anchor its clips or its code show and hide
+	const string parents = "MainUIControl.prevScoreLabel,prevReloadMark,prevBullsMark=prevScoreAnchor MainUIControl.myScoreLabel=myScoreAnchor "
+		+ "MainUIControl.nextScoreLabel,nextReloadMark,nextBullsMark=nextScoreAnchor MainUIControl.distToPrevLabel=distToPrev "
+		+ "MainUIControl.distToNextLabel=distToNext MainUIControl.trophySprite=trophyMarkObj MainUIControl.roundPassSprite,roundPassLabel=roundPassObject";
+
+	static readonly Dictionary<string, string> sizeTable = Table(sizes), clipTable = Table(clips), parentTable = Table(parents);
 
 	public static void Register()
 	{
@@ -175,6 +180,17 @@ public static class Scenes
 			go.tag = "ball";
 			go.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 1f);
 			go.AddComponent<Rigidbody>();
+		}
+		foreach(KeyValuePair<string, string> e in parentTable)
+		{
+			string[] k = e.Key.Split('.');
+			if(k[0] != cls) continue;
+			Transform under = ((GameObject)t.GetField(e.Value).GetValue(obj)).transform;
+			foreach(string f in k[1].Split(','))
+			{
+				object v = t.GetField(f).GetValue(obj);
+				foreach(object c in v as Array ?? new[] { v }) ((Component)c).transform.parent = under;
+			}
 		}
 		BulletUIControl bu = obj as BulletUIControl;
 		if(bu != null)
@@ -296,6 +312,11 @@ public static class Scenes
 		if(end >= 0) clip.AddEvent(new AnimationEvent { time = end, functionName = "actionEndAction" });
 		anim.AddClip(clip, name);
 		if(isDefault) anim.clip = clip;
+		// a menu clip that pops its art in, or takes it out
+		bool pop = name.EndsWith("-pop"), hide = name.EndsWith("-out") || name.EndsWith("-hide");
+		if(!name.StartsWith("ui-") || !(pop || hide)) return;
+		clip.AddEvent(new AnimationEvent { time = 0, functionName = pop ? "clipShow" : "clipHide" });
+		if(go.GetComponent<ClipVisibility>() == null) go.AddComponent<ClipVisibility>();
 	}
 
 	// inspector data: plain values from Resources/<name>.json onto the component's fields
@@ -340,5 +361,27 @@ public static class Scenes
 	static AnimationCurve Curve(JsonElement e)
 	{
 		return new AnimationCurve(e.EnumerateArray().Select(k => new Keyframe(k[0].GetSingle(), k[1].GetSingle())).ToArray());
+	}
+}
+
+// the art a menu clip shows or hides (Unity's clips animate it; here the object's children are switched)
+public class ClipVisibility : MonoBehaviour
+{
+	public bool hidden;
+
+	void clipShow()
+	{
+		Switch(true);
+	}
+
+	void clipHide()
+	{
+		Switch(false);
+	}
+
+	void Switch(bool on)
+	{
+		hidden = !on;
+		foreach(Transform c in transform) c.gameObject.SetActive(on);
 	}
 }

@@ -13,7 +13,6 @@ public class ArrowControl : DCObject
 	public float range = 80.0f;
 	public float width = 0.1f;
 	
-	Vector3 direction;
 	float flown;
 	BoxCollider box;
 	
@@ -31,7 +30,6 @@ public class ArrowControl : DCObject
 	
 	public void fly(Vector3 dir)
 	{
-		direction = dir;
 		transform.rotation = Quaternion.identity;
 		rigidbody.isKinematic = false;
 		rigidbody.velocity = dir * speed;
@@ -47,12 +45,12 @@ public class ArrowControl : DCObject
 		bc.targetDown(false);
 	}
 	
-	// The box spans the way flown in this frame, so a fast shot cannot pass a target between frames.
+	// A small box at the tip: the physics moves it in sub-steps shorter than its size, so it meets
+	// only what lies on the shot's line.
 	void updateBox()
 	{
-		float step = speed * Time.deltaTime;
-		box.size = new Vector3(Mathf.Abs(direction.x) * step + width, Mathf.Abs(direction.y) * step + width, Mathf.Abs(direction.z) * step + width);
-		box.center = direction * (-0.5f * step);
+		box.size = new Vector3(width, width, width);
+		box.center = Vector3.zero;
 	}
 	
 	void Update()

@@ -150,9 +150,9 @@ namespace UnityEngine
 				{
 					if(c.go != rb.go) continue;
 					Vector3 s = c is Collider ? ((Collider)c).bounds.extents : ((Collider2D)c).bounds.extents;
-					half = Mathf.Min(half, Mathf.Max(0.01f, Mathf.Min(s.x, s.y)));
+					half = Mathf.Min(half, Mathf.Max(0.01f, Mathf.Min(Mathf.Min(s.x, s.y), c is Collider ? s.z : s.x)));
 				}
-				if(half < float.MaxValue) n = Math.Max(n, Math.Min(50, Mathf.CeilToInt(travel / half)));
+				if(half < float.MaxValue) n = Math.Max(n, Math.Min(200, Mathf.CeilToInt(travel / half)));
 			}
 			for(int i = 0; i < n; i++)
 			{
@@ -166,11 +166,13 @@ namespace UnityEngine
 			}
 		}
 
+		// Only pairs with a moving or new collider are tested; the others keep their state.
 		static void Contacts()
 		{
 			List<Component> cols = new List<Component>();
 			List<Bounds> boxes = new List<Bounds>();
-			List<bool> moving = new List<bool>();
+			List<bool> moving = new List<bool>(), test = new List<bool>();
+			Dictionary<int, int> index = new Dictionary<int, int>();
 			Dictionary<Component, Bounds> now = new Dictionary<Component, Bounds>();
 			foreach(GameObject go in Engine.objects)
 			{
@@ -182,23 +184,33 @@ namespace UnityEngine
 					if((c3 == null || !c3.enabled) && (c2 == null || !c2.enabled)) continue;
 					Bounds b = c3 != null ? c3.bounds : c2.bounds;
 					Bounds was;
+					bool known = last.TryGetValue(c, out was);
 					Rigidbody rb = c.GetComponentInParent<Rigidbody>();
+					index[c.id] = cols.Count;
 					cols.Add(c);
 					boxes.Add(b);
-					moving.Add((rb != null && !rb.isKinematic) || (last.TryGetValue(c, out was) && (was.center != b.center || was.extents != b.extents)));
+					moving.Add((rb != null && !rb.isKinematic) || (known && (was.center != b.center || was.extents != b.extents)));
+					test.Add(!known || moving[moving.Count - 1]);
 					now[c] = b;
 				}
 			}
 			last = now;
 			HashSet<long> still = new HashSet<long>();
+			foreach(long key in touching)
+			{
+				int i, j;
+				if(index.TryGetValue((int)(key >> 32), out i) && index.TryGetValue((int)key, out j) && !test[i] && !test[j]) still.Add(key);
+			}
 			List<int[]> enter = new List<int[]>();
 			for(int i = 0; i < cols.Count; i++)
 			{
-				for(int j = i + 1; j < cols.Count; j++)
+				if(!test[i]) continue;
+				for(int j = 0; j < cols.Count; j++)
 				{
 					bool flat = cols[i] is Collider2D;
-					if(flat != cols[j] is Collider2D || cols[i].go == cols[j].go || !Overlap(boxes[i], boxes[j], flat)) continue;
-					long key = ((long)cols[i].id << 32) | (uint)cols[j].id;
+					if(j == i || (test[j] && j < i) || flat != cols[j] is Collider2D || cols[i].go == cols[j].go || !Overlap(boxes[i], boxes[j], flat)) continue;
+					int lo = Math.Min(cols[i].id, cols[j].id), hi = Math.Max(cols[i].id, cols[j].id);
+					long key = ((long)lo << 32) | (uint)hi;
 					still.Add(key);
 					if(!touching.Contains(key) && (moving[i] || moving[j])) enter.Add(new[] { i, j });
 				}
