@@ -23,4 +23,28 @@ public class DCAnimSimpleObject : DCObject
 			quit();
 		}
 	}
+	
+	DCGameStep loadingStep;
+	
+	/// <summary>
+	/// Starts the loading screen; at its impact the loading screen closes, the game goes to step and
+	/// this object quits. A second call before then is ignored.
+	/// </summary>
+	protected void goThroughLoading(DCGameStep step)
+	{
+		if(loadingStep != DCGameStep.DCDefault) return;
+		loadingStep = step;
+		DCObjectProvider.Instance.getObject(DCObjectType.loading).OnActionImpact += loadingImpact;
+		DCObjectProvider.Instance.startupObject(DCObjectType.loading);
+	}
+	
+	void loadingImpact()
+	{
+		DCObjectProvider.Instance.getObject(DCObjectType.loading).OnActionImpact -= loadingImpact;
+		DCObjectProvider.Instance.quitObject(DCObjectType.loading);
+		DCGameStep step = loadingStep;
+		loadingStep = DCGameStep.DCDefault;
+		GameControl.Instance.nextStep(step);
+		quit();
+	}
 }

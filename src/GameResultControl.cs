@@ -14,11 +14,8 @@ public class GameResultControl : DCAnimSimpleObject
 	public UILabel bonusLabel;
 	public UILabel rankingLabel;
 	
-	bool isNextButtonPress;
-	
 	public override void startup()
 	{
-		isNextButtonPress = false;
 		display();
 		base.startup();
 	}
@@ -57,37 +54,7 @@ public class GameResultControl : DCAnimSimpleObject
 	
 	public void buttonAct_next()
 	{
-		goThroughLoading(nextStep);
-	}
-	
-	void goThroughLoading(DCHandler.Handler handler)
-	{
-		if(isNextButtonPress) return;
-		isNextButtonPress = true;
-		
-		DCObject loadingObj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
-		loadingObj.OnActionImpact += handler;
-		DCObjectProvider.Instance.startupObject(DCObjectType.loading);
-	}
-	
-	public void nextStep()
-	{
-		DCObject loadingObj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
-		loadingObj.OnActionImpact -= nextStep;
-		DCObjectProvider.Instance.quitObject(DCObjectType.loading);
-		
-		GameControl.Instance.nextStep(DCGameStep.roundInfo);
-		quit();
-	}
-	
-	public void exitStep()
-	{
-		DCObject loadingObj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
-		loadingObj.OnActionImpact -= exitStep;
-		DCObjectProvider.Instance.quitObject(DCObjectType.loading);
-		
-		GameControl.Instance.nextStep(DCGameStep.titleIntro);
-		quit();
+		goThroughLoading(DCGameStep.roundInfo);
 	}
 	
 	public override void message(DCMsgType msg, object arg)
@@ -98,7 +65,7 @@ public class GameResultControl : DCAnimSimpleObject
 			Dictionary<string, string> dic = arg as Dictionary<string, string>;
 			if(dic["id"] == "exit" && dic["msg"] == "yes")
 			{
-				goThroughLoading(exitStep);
+				goThroughLoading(DCGameStep.titleIntro);
 			}
 			break;
 		}

@@ -12,11 +12,8 @@ public class RoundInfoControl : DCAnimSimpleObject
 	public UILabel clearLineLabel;
 	public UILabel prizeLabel;
 	
-	bool isNextButtonPress;
-	
 	public override void startup()
 	{
-		isNextButtonPress = false;
 		display();
 		base.startup();
 	}
@@ -34,37 +31,7 @@ public class RoundInfoControl : DCAnimSimpleObject
 	
 	public void buttonAct_next()
 	{
-		goThroughLoading(nextStep);
-	}
-	
-	void goThroughLoading(DCHandler.Handler handler)
-	{
-		if(isNextButtonPress) return;
-		isNextButtonPress = true;
-		
-		DCObject loadingObj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
-		loadingObj.OnActionImpact += handler;
-		DCObjectProvider.Instance.startupObject(DCObjectType.loading);
-	}
-	
-	public void nextStep()
-	{
-		DCObject loadingObj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
-		loadingObj.OnActionImpact -= nextStep;
-		DCObjectProvider.Instance.quitObject(DCObjectType.loading);
-		
-		GameControl.Instance.nextStep(DCGameStep.stageStartMsg);
-		quit();
-	}
-	
-	public void exitStep()
-	{
-		DCObject loadingObj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
-		loadingObj.OnActionImpact -= exitStep;
-		DCObjectProvider.Instance.quitObject(DCObjectType.loading);
-		
-		GameControl.Instance.nextStep(DCGameStep.titleIntro);
-		quit();
+		goThroughLoading(DCGameStep.stageStartMsg);
 	}
 	
 	public override void message(DCMsgType msg, object arg)
@@ -75,7 +42,7 @@ public class RoundInfoControl : DCAnimSimpleObject
 			Dictionary<string, string> dic = arg as Dictionary<string, string>;
 			if(dic["id"] == "exit" && dic["msg"] == "yes")
 			{
-				goThroughLoading(exitStep);
+				goThroughLoading(DCGameStep.titleIntro);
 			}
 			break;
 		}

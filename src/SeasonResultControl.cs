@@ -12,11 +12,8 @@ public class SeasonResultControl : DCAnimSimpleObject
 	public UILabel prizeLabel;
 	public UISprite medalSprite;
 	
-	bool isNextButtonPress;
-	
 	public override void startup()
 	{
-		isNextButtonPress = false;
 		display();
 		base.startup();
 		DCUtility.soundPop(gameObject, "award");
@@ -54,21 +51,6 @@ public class SeasonResultControl : DCAnimSimpleObject
 	
 	public void buttonAct_next()
 	{
-		if(isNextButtonPress) return;
-		isNextButtonPress = true;
-		
-		DCObject loadingObj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
-		loadingObj.OnActionImpact += nextStep;
-		DCObjectProvider.Instance.startupObject(DCObjectType.loading);
-	}
-	
-	public void nextStep()
-	{
-		DCObject loadingObj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
-		loadingObj.OnActionImpact -= nextStep;
-		DCObjectProvider.Instance.quitObject(DCObjectType.loading);
-		
-		GameControl.Instance.nextStep(DCGameStep.titleIntro);
-		quit();
+		goThroughLoading(DCGameStep.titleIntro);
 	}
 }
