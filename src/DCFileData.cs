@@ -6,12 +6,10 @@ using UnityEngine;
 /// </summary>
 public class DCFileData
 {
-	public string fileName;
 	object fileBody;
 	
-	public DCFileData(string name, object body)
+	public DCFileData(object body)
 	{
-		fileName = name;
 		fileBody = body;
 	}
 	

@@ -25,7 +25,7 @@ public class DCFileManager
 		DCFileData data;
 		if(!cache.TryGetValue(name, out data))
 		{
-			data = new DCFileData(name, null);
+			data = new DCFileData(null);
 			cache[name] = data;
 		}
 		return data;

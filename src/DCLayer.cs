@@ -15,14 +15,6 @@ public class DCLayer
 	
 	List<List<Entry>> layers = new List<List<Entry>>();
 	
-	public int Count
-	{
-		get
-		{
-			return layers.Count;
-		}
-	}
-	
 	List<Entry> topLayer()
 	{
 		if(layers.Count == 0)

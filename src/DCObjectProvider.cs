@@ -145,12 +145,6 @@ public class DCObjectProvider : MonoBehaviour
 		if(obj != null) obj.startupForced();
 	}
 	
-	public void startupObjectForced(DCObjectType type, object arg)
-	{
-		DCObject obj = need(type);
-		if(obj != null) obj.startupForced(arg);
-	}
-	
 	public void quitObject(DCObjectType type)
 	{
 		DCObject obj = need(type);

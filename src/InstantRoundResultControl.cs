@@ -81,6 +81,10 @@ public class InstantRoundResultControl : DCAnimSimpleObject
 			cpd.SeasonNum++;
 			cpd.RoundsNum = 0;
 			step = DCGameStep.seasonResult;
+			// The season result, unlike the game result, leaves play's background and camera as they are.
+			DCObjectProvider.Instance.quitObject(DCObjectType.bgControl);
+			gc.camObject.transform.localPosition = Vector3.zero;
+			gc.camObject.transform.eulerAngles = Vector3.zero;
 		}
 		
 		gc.saveUserData();

@@ -337,7 +337,6 @@ public class UserData
 	
 	/// <summary>
 	/// Only valid on plain values (the shipped default): scrambles each field in place.
-	/// decryptData is its exact inverse.
 	/// </summary>
 	public void encryptData()
 	{
@@ -354,24 +353,6 @@ public class UserData
 		{
 			data.upgradeStepReloadSpeed = DCUtility.encryptInt(data.upgradeStepReloadSpeed);
 			data.upgradeStepBulletPower = DCUtility.encryptInt(data.upgradeStepBulletPower);
-		}
-	}
-	
-	public void decryptData()
-	{
-		coinNum = CoinNum;
-		bucksNum = BucksNum;
-		speedLoaderNum = SpeedLoaderNum;
-		lastScore = LastScore;
-		dailyBuckRemain = DailyBuckRemain;
-		foreach(CheckPointData cpd in checkPoint)
-		{
-			cpd.decryptData();
-		}
-		foreach(GunUpgradeData data in gunUpgradeData)
-		{
-			data.upgradeStepReloadSpeed = DCUtility.decryptInt(data.upgradeStepReloadSpeed);
-			data.upgradeStepBulletPower = DCUtility.decryptInt(data.upgradeStepBulletPower);
 		}
 	}
 }

@@ -110,9 +110,9 @@ public class FrameworkTests
 	{
 		Player player = World.Start();
 		DCLayer layer = GameControl.Instance.layer;
-		int below = layer.Count;
 		UIMenuControl.popMenu(DCObjectType.optionMenu);
-		Assert.Equal(below + 1, layer.Count);
+		Assert.True(layer.isInTopLayer(DCObjectType.optionMenu));
+		Assert.False(layer.isInTopLayer(DCObjectType.titleMenu));
 		UIMenuControl.appendMenu(DCObjectType.credit, new System.Collections.Hashtable());
 		UIMenuControl.popMenu(DCObjectType.help);
 		Assert.True(Player.Started(DCObjectType.help) != null);
@@ -121,7 +121,7 @@ public class FrameworkTests
 		Assert.NotNull(Player.Started(DCObjectType.optionMenu));
 		UIMenuControl.outMenu();
 		Assert.Null(Player.Started(DCObjectType.optionMenu));
-		Assert.Equal(below, layer.Count);
+		Assert.True(layer.isInTopLayer(DCObjectType.titleMenu));
 		Assert.NotNull(Player.Started(DCObjectType.titleMenu));
 		Assert.NotNull(Player.Started(DCObjectType.credit));
 	}

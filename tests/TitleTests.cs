@@ -134,7 +134,7 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void BucksPackLeftUnpaidGrantsNothing()
+	public void BucksPackIsGrantedOnlyWhenBillingAnswersPaid()
 	{
 		Player player = World.Start();
 		World.Run(player, "tap titleMenu buttonAct_Shop");
@@ -142,6 +142,10 @@ public class TitleTests
 		Assert.Equal(5, User.BucksNum);
 		Assert.Equal(1000, User.CoinNum);
 		Assert.False(User.isPurchasedItem("BK04"));
+		AndroidInAppPurchaseManager.MarkPaidForTest("bk04");
+		World.Run(player, "tap shopConfirmDlg buttonAct_buy", "wait 0.2");
+		Assert.Equal(155, User.BucksNum);
+		Assert.Null(Player.Started(DCObjectType.shopConfirmDlg));
 	}
 
 	[Fact]
