@@ -49,6 +49,12 @@ public class InstantRoundResultControl : DCAnimSimpleObject
 		scoreLabel.text = ud.LastScore.ToString();
 		resultLabel.text = Localization.Get(isPassed ? "pass" : "failure");
 		
+		// Every passed round pays its prize and the round bonus, the last one too.
+		if(isPassed)
+		{
+			ud.CoinNum += rd.roundClearPrize[round] + gc.getTournamentData().bonusCoin;
+		}
+		
 		DCGameStep step;
 		if(!isPassed)
 		{
@@ -56,7 +62,6 @@ public class InstantRoundResultControl : DCAnimSimpleObject
 		}
 		else if(round < rd.roundClearLine.Length - 1)
 		{
-			ud.CoinNum += rd.roundClearPrize[round] + gc.getTournamentData().bonusCoin;
 			cpd.RoundsScore += ud.LastScore;
 			cpd.RoundsNum++;
 			step = DCGameStep.stageResult;

@@ -93,7 +93,9 @@ public class TargetProvider : DCObject
 			list = children.ToArray();
 		}
 		
-		// Points all at one place (none set up) are spread in rows of five, in front of the play camera.
+		// Points all at one place (none set up) are spread in rows of five in front of the play camera,
+		// each row behind the one before and a little higher, so that on screen a back target partly
+		// covers the top of the front one (down to its bull's-eye) and a shot through both breaks both.
 		bool isSamePlace = list.Length > 1;
 		for(int i = 1; i < list.Length; i++)
 		{
@@ -102,11 +104,12 @@ public class TargetProvider : DCObject
 		if(isSamePlace)
 		{
 			Transform playPoint = GameControl.Instance.gamePlayPoint;
-			Vector3 center = (playPoint != null ? playPoint.position : transform.position) + new Vector3(0, 0, spawnDistance);
+			Vector3 origin = playPoint != null ? playPoint.position : transform.position;
 			int columns = Mathf.Min(list.Length, 5);
 			for(int i = 0; i < list.Length; i++)
 			{
-				list[i].position = center + new Vector3((i % 5 - (columns - 1) * 0.5f) * spawnSpacing, -(i / 5) * spawnSpacing * 1.6f, 0);
+				float depth = spawnDistance + (i / 5) * spawnSpacing * 1.6f;
+				list[i].position = origin + new Vector3((i % 5 - (columns - 1) * 0.5f) * spawnSpacing * depth / spawnDistance, (i / 5) * spawnSpacing * 0.7f, depth);
 			}
 		}
 		return list;

@@ -20,10 +20,15 @@ public class EventTests
 	}
 
 	// fires at the bull's-eye (or, eye false, the body above it) of the first pumpkin, the first other target or
-	// (null) the first of any kind, and lets the shot land
+	// (null) the first of any kind, and lets the shot land (or waits where none stands)
 	static void Shoot(Player p, bool? pumpkin, bool eye = true)
 	{
-		Match m = Eyes(p).Cast<Match>().First(x => pumpkin == null || (x.Groups[1].Value == "pumpkin") == pumpkin);
+		Match m = Eyes(p).Cast<Match>().FirstOrDefault(x => pumpkin == null || (x.Groups[1].Value == "pumpkin") == pumpkin);
+		if(m == null)
+		{
+			World.Run(p, "wait 0.5");
+			return;
+		}
 		int g = eye ? 4 : 2;
 		GameData gd = GameControl.Instance.gameData;
 		// a touch while the drum reloads fires nothing: touch again

@@ -15,6 +15,19 @@ public class PlayTests
 		return World.Run(p, "touch " + m.Groups[1].Value + " " + m.Groups[2].Value, "wait 0.3", "show");
 	}
 
+	// once the last messages are gone, a real shot where a back bottle covers the top of a front one, through both bodies or
+	// through the back one's bull's-eye: the points and the labels it gains
+	static string ShootOverlap(Player p, bool backEye)
+	{
+		List<Match> m = bottle.Matches(World.Run(p, "wait 1.5", "show")).Cast<Match>().ToList();
+		Match front = m.First(f => m.Any(b => b.Groups[2].Value == f.Groups[2].Value && int.Parse(b.Groups[3].Value) > int.Parse(f.Groups[3].Value)));
+		Match back = m.First(b => b.Groups[2].Value == front.Groups[2].Value && b != front);
+		int y = int.Parse(front.Groups[3].Value), by = int.Parse(back.Groups[3].Value);
+		int before = Gc.userData.LastScore;
+		string s = World.Run(p, "touch " + front.Groups[2].Value + " " + (backEye ? by - 10 : (y + by) / 2), "wait 0.3", "show");
+		return (Gc.userData.LastScore - before) + string.Concat(new Regex("msgLabel: \"([^\"]*)\"").Matches(s).Cast<Match>().Select(l => " " + l.Groups[1].Value));
+	}
+
 	[Fact]
 	public void AimedShotsBreakAndScoreTheDrumEmptiesAndItemsWork()
 	{
@@ -100,6 +113,12 @@ public class PlayTests
 		Assert.Equal(new[] { 10 + 5, 20 + 10 + 25, 15, 30 + 15 + 35 * 3, 60 + 5, (60 + 5) * 2 }, gain);
 		Assert.Equal(new[] { "+15", "+25x2", "+5x3", "+35x3", "+65", "+130" }, label);
 		Assert.Equal(8, Gd.BullsEyeComobo);
+
+		// real shots through two targets: both bodies, then the front body and the back one's bull's-eye
+		Gd.BullsEyeComobo = 0;
+		Gd.ScoreMultiply = 1;
+		Assert.Equal("15 +5 +5x2", ShootOverlap(p, false));
+		Assert.Equal("40 +5 +15x2", ShootOverlap(p, true));
 	}
 
 	[Fact]

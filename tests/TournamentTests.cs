@@ -55,12 +55,12 @@ public class TournamentTests
 
 	internal static readonly Regex bottle = new Regex(@"(bottle2?|window) \((\d+),(\d+)\) eye \((\d+),(\d+)\)");
 
-	// fires at the first bottle's bull's-eye (or 28 px beside it: a plain break) once the drum is loaded
+	// fires at the bull's-eye of the first bottle in the front row (or 28 px beside it: a plain break) once the drum is loaded
 	internal static void Shoot(Player p, bool eye = true)
 	{
 		while(Gc.gameStep == DCGameStep.stagePlay && (Gd.BulletNum == 0 || Gd.IsReloadTime > 0)) World.Run(p, "wait 0.1");
-		Match m = bottle.Match(World.Run(p, "show"));
-		if(!m.Success)
+		Match m = bottle.Matches(World.Run(p, "show")).Cast<Match>().OrderBy(x => int.Parse(x.Groups[5].Value)).FirstOrDefault();
+		if(m == null)
 		{
 			World.Run(p, "wait 0.5");
 			return;
@@ -157,16 +157,24 @@ public class TournamentTests
 	[Fact]
 	public void LastRoundPassedEndsTheSeasonWithMedalPrizeAndTheNextTournament()
 	{
+		// a new player wins every round: each pays its prize and the round bonus, the last one besides the season's prize
 		Player p = World.Start();
-		ToRoundInfo(p, 3);
-		Assert.Contains("roundNumLabel: \"ROUND 4\"", World.Run(p, "show"));
-		StartRound(p, 21);
-		string s = PlayOut(p, true);
+		ToRoundInfo(p);
+		string s = null;
+		int total = 0;
+		for(int round = 1; round <= 4; round++)
+		{
+			if(round > 1) World.Run(p, "tap gameResult buttonAct_next", "wait 1");
+			Assert.Contains("roundNumLabel: \"ROUND " + round + "\"", World.Run(p, "show"));
+			StartRound(p, 20 + round);
+			s = PlayOut(p, true);
+			total += Gc.userData.LastScore;
+		}
 		CheckPointData cpd = Gc.getCheckPointData();
 		Assert.Equal(DCGameStep.seasonResult, Gc.gameStep);
 		Has(s, "seasonNumLabel: \"Season 1\"", "rankLabel: \"1st\"", "medalSprite: sprite img_trophy1", "prizeLabel: \"+(c)1000 +(b)3\"",
-			"scoreLabel: \"" + Gc.userData.LastScore + "\"");
-		Assert.Equal(new[] { 2000, 8, 1, 2, 0 }, new[] { Gc.userData.CoinNum, Gc.userData.BucksNum, cpd.goldCount, cpd.SeasonNum, cpd.RoundsNum });
+			"scoreLabel: \"" + total + "\"");
+		Assert.Equal(new[] { 1000 + 120 + 220 + 320 + 520 + 1000, 8, 1, 2, 0 }, new[] { Gc.userData.CoinNum, Gc.userData.BucksNum, cpd.goldCount, cpd.SeasonNum, cpd.RoundsNum });
 		Assert.False(Gc.userData.getCheckpointData(1).isLocked);
 		s = World.Run(p, "key escape", "wait 1", "tap titleMenu buttonAct_Start", "wait 1", "show");
 		Has(s, "seasonNumLabel0: \"SEASON 2/100\"", "seasonNumLabel1: \"SEASON 1/100\"");
