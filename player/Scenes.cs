@@ -65,7 +65,8 @@ public static class Scenes
 	// Class.field,field=parentField: widgets that sit under an anchor its clips or its code show and hide
 	const string parents = "MainUIControl.prevScoreLabel,prevReloadMark,prevBullsMark=prevScoreAnchor MainUIControl.myScoreLabel=myScoreAnchor "
 		+ "MainUIControl.nextScoreLabel,nextReloadMark,nextBullsMark=nextScoreAnchor MainUIControl.distToPrevLabel=distToPrev "
-		+ "MainUIControl.distToNextLabel=distToNext MainUIControl.trophySprite=trophyMarkObj MainUIControl.roundPassSprite,roundPassLabel=roundPassObject";
+		+ "MainUIControl.distToNextLabel=distToNext MainUIControl.trophySprite=trophyMarkObj MainUIControl.roundPassSprite,roundPassLabel=roundPassObject "
+		+ "TournamentInfoControl.retrySeasonLabel,retrySeasonCostLabel=retryButtonObj TournamentIntroControl.seasonNumLabel=seasonData";
 
 	static readonly Dictionary<string, string> sizeTable = Table(sizes), clipTable = Table(clips), parentTable = Table(parents);
 

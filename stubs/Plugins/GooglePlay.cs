@@ -81,10 +81,12 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager> {
 	}
 
 	public void ShowLeaderBoardsUI(){
+		if(boards.Count == 0) Console.WriteLine("[leaderboard] no score kept yet");
 		foreach(string id in boards) Console.WriteLine("[leaderboard] " + id + ": " + bestScores[id]);
 	}
 
 	public void ShowAchievementsUI(){
+		if(achievements.Count == 0) Console.WriteLine("[achievement] none unlocked yet");
 		foreach(string id in achievements) Console.WriteLine("[achievement] " + id + " unlocked");
 	}
 }

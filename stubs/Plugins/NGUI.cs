@@ -44,10 +44,10 @@ public class UIPanel : MonoBehaviour {
 public class UIRoot : MonoBehaviour {
 }
 
-// Unscaled seconds since the last call, as NGUI's tweens and sprite animations count real time.
+// Unscaled seconds since the last call, as NGUI's tweens and sprite animations count real time (here the host's frames).
 static class RealTime {
 	public static float Delta(ref float last){
-		float now = Time.realtimeSinceStartup;
+		float now = Time.unscaledTime;
 		float d = Mathf.Max(0f, now - last);
 		last = now;
 		return d;
@@ -62,11 +62,11 @@ public class UITweener : MonoBehaviour {
 
 	public void ResetToBeginning(){
 		tweenFactor = 0f;
-		last = Time.realtimeSinceStartup;
+		last = Time.unscaledTime;
 	}
 
 	public void PlayForward(){
-		last = Time.realtimeSinceStartup;
+		last = Time.unscaledTime;
 		enabled = true;
 	}
 
@@ -89,7 +89,7 @@ public class UISpriteAnimation : MonoBehaviour {
 
 	public void Reset(){
 		elapsed = 0f;
-		last = Time.realtimeSinceStartup;
+		last = Time.unscaledTime;
 		mActive = frames > 0 && framesPerSecond > 0;
 	}
 

@@ -367,7 +367,9 @@ namespace UnityEngine
 		public static float smoothDeltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
+		// The real clock since start, as in Unity; the others follow the host's frames.
+		static System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; private set; }
 
@@ -384,12 +386,12 @@ namespace UnityEngine
 			time += deltaTime;
 			unscaledDeltaTime = dt;
 			unscaledTime += dt;
-			realtimeSinceStartup += dt;
 		}
 
 		internal static void Reset()
 		{
-			time = deltaTime = smoothDeltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
+			time = deltaTime = smoothDeltaTime = unscaledTime = unscaledDeltaTime = 0f;
+			clock.Restart();
 			frameCount = 0;
 			mScale = 1f;
 		}
