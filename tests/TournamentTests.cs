@@ -12,12 +12,11 @@ public class TournamentTests
 	internal static GameControl Gc { get { return GameControl.Instance; } }
 	internal static GameData Gd { get { return GameControl.Instance.gameData; } }
 
-	// title to the first tournament's round info (the round set once the selection has reset it)
-	internal static void ToRoundInfo(Player p, int round = 0)
+	// title to the first tournament's round info
+	internal static void ToRoundInfo(Player p)
 	{
-		World.Run(p, "tap titleMenu buttonAct_Start", "wait 1", "tap selectTournament buttonAct_t1", "wait 1", "tap tournamentIntro buttonAct_next", "wait 1");
-		Gc.getCheckPointData().RoundsNum = round;
-		World.Run(p, "tap tournamentInfo buttonAct_next");
+		World.Run(p, "tap titleMenu buttonAct_Start", "wait 1", "tap selectTournament buttonAct_t1", "wait 1", "tap tournamentIntro buttonAct_next", "wait 1",
+			"tap tournamentInfo buttonAct_next");
 	}
 
 	// what the sign-in stand-in prints for the title's leaderboard or achievements button
