@@ -1037,9 +1037,13 @@ public class GameControl : DCObject
 			Debug.Log( "Error downloading: " + www.error );
 			checkSale = false;
 		}
+		else if ( !System.DateTime.TryParse( www.text, out currentTime ) ) 
+		{
+			Debug.Log( "Not a date: " + www.text );
+			checkSale = false;
+		}
 		else 
 		{
-			currentTime = System.Convert.ToDateTime(www.text);
 			saleCheck();
 			dailyBuckReward();
 		}

@@ -31,6 +31,7 @@ public class OppData
 		score = 0;
 		bullsEyeCombo = 0;
 		lastFireTime = 0;
+		bulletNum = 6;
 
 		bullsState = false;
 		reloadState = false;

@@ -392,7 +392,7 @@ public class ShopControl : DCAnimSimpleObject
 			
 			if(showWindowBucks - cashItemSlot.Length < 0)
 			{
-				showWindowBucks = bucksItemTable.Count  - cashItemSlot.Length;
+				showWindowBucks = Mathf.Max(0, bucksItemTable.Count  - cashItemSlot.Length);
 			}
 			else
 			{
@@ -406,7 +406,7 @@ public class ShopControl : DCAnimSimpleObject
 	
 			if(showWindowCoin - cashItemSlot.Length < 0)
 			{
-				showWindowCoin = coinItemTable.Count  - cashItemSlot.Length;
+				showWindowCoin = Mathf.Max(0, coinItemTable.Count  - cashItemSlot.Length);
 			}
 			else
 			{
@@ -419,7 +419,7 @@ public class ShopControl : DCAnimSimpleObject
 			
 			if(showWindowGun - gunItemSlot.Length < 0)
 			{
-				showWindowGun = gunItemTable.Count  - gunItemSlot.Length;
+				showWindowGun = Mathf.Max(0, gunItemTable.Count  - gunItemSlot.Length);
 			}
 			else
 			{

@@ -82,6 +82,7 @@ public class TitleMenuControl : DCAnimSimpleObject
 		DCObject loading = DCObjectProvider.Instance.getObject(
 			DCObjectType.loading);
 		
+		loading.OnActionImpact -= nextStep;
 		loading.OnActionImpact += nextStep;
 		DCObjectProvider.Instance.startupObject(DCObjectType.loading);
 	}

@@ -57,7 +57,9 @@ public class pumpkinControl : bottleControl {
 		GameControl.Instance.userData.LastScore += 5 * ((breakCount <= 3)?breakCount:3) * GameControl.Instance.gameData.ScoreMultiply;
 		
 		
-		base.targetDown(isClearDown);
+		// bottleControl.targetDown would score and pop the effects again: only TargetControl's part.
+		GameControl.Instance.targetDown(this);
+		quit();
 	}
 	
 	/// <summary>

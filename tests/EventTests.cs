@@ -169,6 +169,11 @@ public class EventTests
 			}
 			Assert.True(Pumpkins(p) >= 2);
 			Assert.Equal(0, GameControl.Instance.gameData.CurrentMissionNum);
+			// a pumpkin broken off its bull's-eye scores one plain break, once
+			GameControl.Instance.currentArrow = DCUtility.effectPop(DCObjectType.arrow, new Vector3(0, 100, 0)).GetComponent<ArrowControl>();
+			int score = ud.LastScore, combo = GameControl.Instance.gameData.ComboCounter;
+			TargetProvider.Instance.activeTargets().OfType<pumpkinControl>().First().breakDown();
+			Assert.Equal(new[] { score + 5, combo + 1 }, new[] { ud.LastScore, GameControl.Instance.gameData.ComboCounter });
 			Shoot(p, true);
 			Assert.Equal(6, ud.BucksNum);
 			Assert.Equal(0, ud.DailyBuckRemain);

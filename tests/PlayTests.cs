@@ -151,6 +151,14 @@ public class PlayTests
 	{
 		Player p = Play(2);
 		List<OppData> rivals = Gd.oppScoreTable;
+		// a rival's first shot of the round comes from a full drum: no reload mark after it
+		foreach(OppData r in rivals)
+		{
+			r.fireInetval = 1.5f;
+			r.fireInvervalVariant = 0;
+		}
+		World.Run(p, "wait 2.1");
+		Assert.All(rivals, r => Assert.False(r.reloadState));
 		for(int i = 0; i < rivals.Count; i++)
 		{
 			rivals[i].fireInetval = 1e6f;

@@ -1,3 +1,6 @@
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +32,30 @@ public class StartTests
 			World.Run(player, "tap LoadingPageControl retryCheck", "wait 1");
 			Assert.Null(Player.Started(DCObjectType.titleMenu));
 		}
+	}
+
+	// a web host that answers every address with text that is neither a version nor a date: the start goes on as offline
+	[Fact]
+	public void DateAnswerThatIsNoDateStillReachesTheTitle()
+	{
+		HttpListener host = new HttpListener();
+		string address = "127.0.0.1:" + World.FreePort();
+		host.Prefixes.Add("http://" + address + "/");
+		host.Start();
+		Task.Run(() =>
+		{
+			byte[] text = Encoding.UTF8.GetBytes("soon");
+			while(true)
+			{
+				HttpListenerContext c = host.GetContext();
+				c.Response.OutputStream.Write(text, 0, text.Length);
+				c.Response.Close();
+			}
+		});
+		World.Start(address);
+		host.Stop();
+		Assert.NotNull(Player.Started(DCObjectType.titleMenu));
+		Assert.False(GameControl.Instance.isSale());
 	}
 
 	[Fact]

@@ -102,6 +102,11 @@ public class TitleTests
 		World.Run(player, "tap shop buttonAct_nextItem");
 		Assert.Equal(0, shop.showWindowGun);
 		Assert.Equal(0, shop.showWindowBucks);
+		// a table with fewer items than slots: prev stays on its one page
+		shop.bucksItemTable = new System.Collections.Generic.List<string> { "BK01", "BK02" };
+		World.Run(player, "tap shop tabAct_bucks", "tap shop buttonAct_prevItem");
+		Assert.Equal(0, shop.showWindowBucks);
+		Assert.Contains("itemName: \"Pouch of Bucks\"", World.Run(player, "show"));
 	}
 
 	[Fact]

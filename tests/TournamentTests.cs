@@ -82,7 +82,13 @@ public class TournamentTests
 	public void SelectShowsLocksAndLeadsThroughIntroInfoAndRoundInfoToPlay()
 	{
 		Player p = World.Start();
-		string s = World.Run(p, "tap titleMenu buttonAct_Start", "wait 1", "show");
+		// a second tap on start before the loading screen's impact: the selection starts once
+		TextWriter was = Console.Error;
+		StringWriter printed = new StringWriter();
+		Console.SetError(printed);
+		string s = World.Run(p, "tap titleMenu buttonAct_Start", "tap titleMenu buttonAct_Start", "wait 1", "show");
+		Console.SetError(was);
+		Assert.Single(Regex.Matches(printed.ToString(), "nextStep <- selectTournament"));
 		Has(s, "seasonNumLabel0: \"SEASON 1/100\"", "seasonNumLabel1: \"LOCKED\"");
 		s = World.Run(p, "tap selectTournament buttonAct_t2", "show");
 		Has(s, "messageLabel: \"Reach season 2 of Machine Factory to unlock.\"", "shown: okButton");

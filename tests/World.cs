@@ -39,6 +39,16 @@ public static class World
 		return player;
 	}
 
+	// a loopback port that no one listens on
+	public static int FreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
 	public static string Run(Player player, params string[] lines)
 	{
 		StringWriter output = new StringWriter();
@@ -59,10 +69,7 @@ public sealed class GameServer : IDisposable
 
 	public GameServer(string version = "6", string date = null)
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int port = World.FreePort();
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + " " + port);
 		info.RedirectStandardOutput = true;
 		info.UseShellExecute = false;
