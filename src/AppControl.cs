@@ -109,6 +109,7 @@ public class AppControl : DCObject {
 				// For these steps the screen change is deferred until the loading object fires
 				// OnActionImpact; the handler then unsubscribes itself.
 				DCObject obj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
+				obj.OnActionImpact -= new DCHandler.Handler( selectTournamentQuit );
 				obj.OnActionImpact += new DCHandler.Handler( selectTournamentQuit );
 				DCObjectProvider.Instance.startupObject(DCObjectType.loading);
 				break;
@@ -117,6 +118,7 @@ public class AppControl : DCObject {
 				break;
 			case DCGameStep.tournamentInfo:
 				obj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
+				obj.OnActionImpact -= new DCHandler.Handler( tournamentInfoQuit );
 				obj.OnActionImpact += new DCHandler.Handler( tournamentInfoQuit );
 				DCObjectProvider.Instance.startupObject(DCObjectType.loading);
 				break;
@@ -137,11 +139,13 @@ public class AppControl : DCObject {
 				break;
 			case DCGameStep.eliminated:
 				obj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
+				obj.OnActionImpact -= new DCHandler.Handler( eliminatedQuit );
 				obj.OnActionImpact += new DCHandler.Handler( eliminatedQuit );
 				DCObjectProvider.Instance.startupObject(DCObjectType.loading);
 				break;
 			case DCGameStep.seasonResult:
 				obj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
+				obj.OnActionImpact -= new DCHandler.Handler( seasonResultQuit );
 				obj.OnActionImpact += new DCHandler.Handler( seasonResultQuit );
 				DCObjectProvider.Instance.startupObject(DCObjectType.loading);
 				break;

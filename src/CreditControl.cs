@@ -53,6 +53,7 @@ public class CreditControl : DCAnimSimpleObject {
 	public override void startup ()
 	{
 		// Subscribes before the first update so labels refresh on every credit change.
+		GameControl.Instance.userData.OnCreditUpdate -= updateCredit;
 		GameControl.Instance.userData.OnCreditUpdate += updateCredit;
 		updateCredit();
 		base.startup ();

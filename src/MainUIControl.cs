@@ -236,8 +236,8 @@ public class MainUIControl : DCAnimSimpleObject
 
 
 	/// <summary>
-	/// Handlers are added here without being removed in this class, so each further startup adds
-	/// one more subscription per event.
+	/// Each handler is taken off before it is added, so a further startup keeps one subscription
+	/// per event.
 	/// </summary>
 	public override void startup()
 	{
@@ -255,10 +255,14 @@ public class MainUIControl : DCAnimSimpleObject
 		cpd = GameControl.Instance.getCheckPointData();
 		clearLine = GameControl.Instance.rewardData.roundClearLine[(int)cpd.RoundsNum];
 		
+		GameControl.Instance.gameData.OnBullsComboChange -= updateBullsEyeCombo;
 		GameControl.Instance.gameData.OnBullsComboChange += updateBullsEyeCombo;
 		updateBullsEyeCombo();
+		GameControl.Instance.userData.OnLastScoreChange -= updateRank;
 		GameControl.Instance.userData.OnLastScoreChange += updateRank;
+		GameControl.Instance.userData.OnSpeedLoaderChange -= updateSpeedLoaderNum;
 		GameControl.Instance.userData.OnSpeedLoaderChange += updateSpeedLoaderNum;
+		GameControl.Instance.gameData.OnAdditionalSpeedloadNum -= updateSpeedLoaderNum;
 		GameControl.Instance.gameData.OnAdditionalSpeedloadNum += updateSpeedLoaderNum;
 		
 		msgTrophyOn = false;

@@ -30,6 +30,7 @@ public class MissionWindowControl : DCAnimSimpleObject {
 		gameOverTimer = -1.0f;
 		gd = GameControl.Instance.gameData;
 		gd.Timer = (float)30.0f;
+		GameControl.Instance.gameData.OnCurrentMissionChange -= UpdateMissionLabel;
 		GameControl.Instance.gameData.OnCurrentMissionChange += UpdateMissionLabel;
 		missionDescLabel.text = string.Format(Localization.Get("missionDesc"), 10);
 		GameControl.Instance.gameData.CurrentMissionNum = 0;

@@ -217,6 +217,7 @@ public class ShopControl : DCAnimSimpleObject
 			
 			DCObject.tabSelect(itemTab, 1);	
 			
+			shopTitleLabel.text  = Localization.Get("getGuns"); 
 			updateItemTable(gunItemSlot, gunItemTable, showWindowGun);	
 			break;
 		}

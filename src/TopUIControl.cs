@@ -44,7 +44,9 @@ public class TopUIControl : DCAnimSimpleObject{
 		// full.
 		gd.Timer = 45;
 		// 更新関数
+		GameControl.Instance.userData.OnLastScoreChange -= updateScore;
 		GameControl.Instance.userData.OnLastScoreChange += updateScore;
+		GameControl.Instance.gameData.OnBullsComboChange -= updateBullsEyeCombo;
 		GameControl.Instance.gameData.OnBullsComboChange += updateBullsEyeCombo;
 		// Called once here so both labels show the current values before any change event fires.
 		updateBullsEyeCombo();

@@ -67,6 +67,7 @@ public class TournamentIntroControl : DCAnimSimpleObject{
 		if( waitFlag == false ){
 			return;
 		}
+		waitFlag = false;
 		DCObject loadingObj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
 		// Subscribed before the loading object starts, so its impact event reaches nextStep.
 		loadingObj.OnActionImpact += nextStep;
