@@ -1,4 +1,4 @@
-// Small scenes that place the components no game scene starts (job J13), one each, with what they need.
+// Small scenes that place the components no game scene starts, one each, with what they need.
 using System;
 using UnityEngine;
 

@@ -131,7 +131,7 @@ public enum DCObjectType
 	ptc_2x = 302,
 	ptc_speedLoader = 303
 	
-	// Other names the scripts use for the same objects (the leading comma keeps the line above as it was).
+	// Other names the scripts use for the same objects.
 	, switchControl = switchDlg,
 	infoMiniPopup = switchDlg,
 	cannotUseBucks = switchDlg,

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J13: the components no game scene starts (the player's small scenes), GameControl's other calls, the effects
+// The components no game scene starts (the player's small scenes), GameControl's other calls, the effects
 public class ComponentTests
 {
 	static GameControl Gc { get { return GameControl.Instance; } }

@@ -1,4 +1,4 @@
-// The daily event game (J8): its pop-up, the mission's success and failure, the practice result, the day rule, pumpkin bucks.
+// The daily event game: its pop-up, the mission's success and failure, the practice result, the day rule, pumpkin bucks.
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;

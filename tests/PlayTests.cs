@@ -1,4 +1,4 @@
-// Play (J6, J11) aimed and fired through the player, then the rules: a bottle's score, reloads, the rank HUD, the timer.
+// Play aimed and fired through the player, then the rules: a bottle's score, reloads, the rank HUD, the timer.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// issue 4: the title menu's jobs (J2 options, J3 shop, J4 cloud save and load, J9 title extras, J12 fps and banner)
+// The title menu's jobs: options, shop, cloud save and load, title extras, fps and banner
 public class TitleTests
 {
 	static UserData User

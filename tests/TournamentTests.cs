@@ -1,4 +1,4 @@
-// Tournament and results (J5, J7, J10) typed as a new player would, the ranking rules, and the helpers that play a round.
+// Tournament and results typed as a new player would, the ranking rules, and the helpers that play a round.
 using System;
 using System.Collections.Generic;
 using System.IO;
