@@ -53,8 +53,7 @@ public class Player
 	public static bool Settled()
 	{
 		if(Scenes.UpdateNotice != null && Scenes.UpdateNotice.activeInHierarchy) return true;
-		DCObject title = Started(DCObjectType.titleMenu);
-		return title != null;
+		return Started(DCObjectType.titleMenu) != null;
 	}
 
 	public void Run(TextReader input, TextWriter output)

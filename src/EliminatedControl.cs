@@ -92,12 +92,11 @@ public class EliminatedControl : DCAnimSimpleObject {
 	}
 
 	public void updateCredit(){
-		int cIndex = (int)DCObjectType.credit;
 		Hashtable hash = new Hashtable();
 		hash.Add("pos", creditAnchor.transform.position);
 		// Only coins are shown here, placed at creditAnchor.
 		hash.Add ("bucks", "no");
-		UIMenuControl.appendMenu((DCObjectType)cIndex, hash);
+		UIMenuControl.appendMenu(DCObjectType.credit, hash);
 	}
 
 	public void buttonAct_retry(){

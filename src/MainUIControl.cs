@@ -247,13 +247,13 @@ public class MainUIControl : DCAnimSimpleObject
 		base.startup();
 
 		gd = GameControl.Instance.gameData;
-		gd.Timer = (float)45.0f;
+		gd.Timer = 45.0f;
 		// The gauge reads 1 at the start and falls to 0; for example 22.5 seconds left gives 0.5.
-		timeGaugeObject.value = gd.Timer/(float)45.0f;
+		timeGaugeObject.value = gd.Timer/45.0f;
 		timeLabel.text = gd.Timer.ToString("0.0");
 
 		cpd = GameControl.Instance.getCheckPointData();
-		clearLine = GameControl.Instance.rewardData.roundClearLine[(int)cpd.RoundsNum];
+		clearLine = GameControl.Instance.rewardData.roundClearLine[cpd.RoundsNum];
 		
 		GameControl.Instance.gameData.OnBullsComboChange -= updateBullsEyeCombo;
 		GameControl.Instance.gameData.OnBullsComboChange += updateBullsEyeCombo;
@@ -334,7 +334,7 @@ public class MainUIControl : DCAnimSimpleObject
 		gd.Timer -= Time.smoothDeltaTime;
 		if( gd.Timer < 0.0f)
 				gd.Timer = 0.0f;
-		timeGaugeObject.value = gd.Timer/(float)45.0f;
+		timeGaugeObject.value = gd.Timer/45.0f;
 		timeLabel.text = gd.Timer.ToString("0.0");
 		if(gd.Timer == 0.0f)
 		{

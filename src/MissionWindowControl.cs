@@ -29,13 +29,13 @@ public class MissionWindowControl : DCAnimSimpleObject {
 
 		gameOverTimer = -1.0f;
 		gd = GameControl.Instance.gameData;
-		gd.Timer = (float)30.0f;
+		gd.Timer = 30.0f;
 		GameControl.Instance.gameData.OnCurrentMissionChange -= UpdateMissionLabel;
 		GameControl.Instance.gameData.OnCurrentMissionChange += UpdateMissionLabel;
 		missionDescLabel.text = string.Format(Localization.Get("missionDesc"), 10);
 		GameControl.Instance.gameData.CurrentMissionNum = 0;
 
-		timeGaugeObject.value = gd.Timer/(float)30.0f;
+		timeGaugeObject.value = gd.Timer/30.0f;
 		timeLabel.text = gd.Timer.ToString("0.0");
 		
 		DCAnimation.removeAnimation(gameObject);
@@ -55,7 +55,7 @@ public class MissionWindowControl : DCAnimSimpleObject {
 
 	void MissionCountPop()
 	{
-		gd.Timer = (float)30.0f;
+		gd.Timer = 30.0f;
 		DCObject.tabSelect(pageTab, 1);
 		
 	}
@@ -102,7 +102,7 @@ public class MissionWindowControl : DCAnimSimpleObject {
 		gd.Timer -= Time.smoothDeltaTime;
 		if( gd.Timer < 0.0f)
 				gd.Timer = 0.0f;
-		timeGaugeObject.value = gd.Timer/(float)30.0f;
+		timeGaugeObject.value = gd.Timer/30.0f;
 		timeLabel.text = gd.Timer.ToString("0.0");
 		if(gd.Timer == 0.0f)
 		{

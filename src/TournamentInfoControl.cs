@@ -119,19 +119,17 @@ public class TournamentInfoControl : DCAnimSimpleObject {
 			// coin list with bucks hidden.
 			if( GameControl.Instance.getSeasonRetryCost( GameControl.Instance.tournamentType ).costType == DCCostType.bucks ){
 				
-				int selectObjectType = (int)DCObjectType.creditBucksInfoList;
 				Hashtable arg = new Hashtable();
 				arg.Add("pos", pointBuckCredit.transform.position );
 				arg.Add("coin","no");
-				UIMenuControl.appendMenu( (DCObjectType)selectObjectType, arg );
+				UIMenuControl.appendMenu( DCObjectType.creditBucksInfoList, arg );
 			}
 			else{
 				
-				int selectObjectType = (int)DCObjectType.creditCoinInfoList;
 				Hashtable arg = new Hashtable();
 				arg.Add("pos", pointCoinCredit.transform.position );
 				arg.Add("bucks", "no" );
-				UIMenuControl.appendMenu( (DCObjectType)selectObjectType, arg );
+				UIMenuControl.appendMenu( DCObjectType.creditCoinInfoList, arg );
 			}
 
 		}
@@ -173,8 +171,6 @@ public class TournamentInfoControl : DCAnimSimpleObject {
 	// リトライ確認画面への移行
 	public void buttonAct_retrySeason(){
 
-		CheckPointData checkpointData = GameControl.Instance.getCheckPointData();
-
 		// Credit is checked here before the dialog opens, and checked again when the retry is
 		// pressed.
 		if( GameControl.Instance.userData.isExistCredit( GameControl.Instance.getSeasonRetryCost( GameControl.Instance.tournamentType) ) ){
@@ -185,13 +181,13 @@ public class TournamentInfoControl : DCAnimSimpleObject {
 				
 				// Both branches open the same dialog type and differ only in id and message.
 				// Passing this as the parent routes the answer back to message().
-				DCObjectProvider.Instance.startupObjectToChild((DCObjectType)(int)DCObjectType.cannotUseBucks, new Dictionary<string,string>{
+				DCObjectProvider.Instance.startupObjectToChild(DCObjectType.cannotUseBucks, new Dictionary<string,string>{
 					{"id","bs"} , {"message",Localization.Get("switchMsg2")}
 				}, this);
 			}
 			else{
 				
-				DCObjectProvider.Instance.startupObjectToChild((DCObjectType)(int)DCObjectType.cannotUseBucks, new Dictionary<string,string>{
+				DCObjectProvider.Instance.startupObjectToChild(DCObjectType.cannotUseBucks, new Dictionary<string,string>{
 					{"id","cs"} , {"message",Localization.Get("switchMsg3")}
 				}, this);
 			}
