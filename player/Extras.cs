@@ -184,7 +184,7 @@ public class PlayStarter : MonoBehaviour
 		DCObjectProvider.Instance.quitAllActivedObject();
 		gc.layer.quitAllContents();
 		gc.layer.removeAllContents();
-		gc.tournamentType = 0;
+		gc.tournamentType = (int)CheckpointOffset.MachineFactory;
 		gc.userData.LastScore = 0;
 		gc.oppDataInit();
 		gc.gameStep = DCGameStep.stagePlay;

@@ -75,7 +75,7 @@ public class BulletUIControl : DCAnimSimpleObject {
 		float time = gp.reloadBasicSpeed / gp.reloadCost[gud.UpgradeStepReloadSpeed].magnitude;
 		bool isSpeedReload = false;
 		// Tournament type 4 draws from practice speed-loaders instead of the player's saved stock.
-		if(GameControl.Instance.tournamentType == 4) {
+		if(GameControl.Instance.tournamentType == (int)GameTournament.practice) {
 			if(GameControl.Instance.gameData.PracticeSPLoaderNum + GameControl.Instance.gameData.AdditionalSpeedloadNum > 0){
 				isSpeedReload = true;
 				// Bonus speed-loaders are spent before stored ones in both modes.

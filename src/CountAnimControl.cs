@@ -27,7 +27,7 @@ public class CountAnimControl : DCAnimSimpleObject {
 		aima.startAim();
 		DCObjectProvider.Instance.startupObject(DCObjectType.bulletUI);
 		
-		if(GameControl.Instance.tournamentType != 4){
+		if(GameControl.Instance.tournamentType != (int)GameTournament.practice){
 			DCObjectProvider.Instance.startupObject(DCObjectType.mainUI);
 		} else {
 			DCObjectProvider.Instance.startupObject(DCObjectType.missionWindow);

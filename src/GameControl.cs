@@ -362,7 +362,7 @@ public class GameControl : DCObject
 	public void eventGamePlayStart()
 	{
 		Debug.Log ("eventGamePlayStart <------------------------------");
-		tournamentType = 4;
+		tournamentType = (int)GameTournament.practice;
 		gameData.currentMissionNum = 0;
 		
 		layer.quitAllContents();
@@ -451,7 +451,7 @@ public class GameControl : DCObject
 		(DCObjectProvider.Instance.getObject(DCObjectType.tournamentSimpleInfo) as TournamentSimpleInfoControl).selectAnchorPos(0);	
 		(DCObjectProvider.Instance.getObject(DCObjectType.background) as BackgroundControl).hideTitle(false);
 		
-		if(tournamentType != 4)
+		if(tournamentType != (int)GameTournament.practice)
 		{
 			layer.addObjectType(DCObjectType.tournamentInfo);
 		}
@@ -460,7 +460,7 @@ public class GameControl : DCObject
 			layer.addObjectType(DCObjectType.practiceInfo);
 		}
 		
-		if(tournamentType != 4)
+		if(tournamentType != (int)GameTournament.practice)
 		{
 			DCObjectProvider.Instance.startupObject(DCObjectType.tournamentInfo);
 		}
@@ -502,7 +502,7 @@ public class GameControl : DCObject
 		DCObjectProvider.Instance.quitObject(DCObjectType.tournamentSimpleInfo);
 		
 		DCObjectProvider.Instance.startupObject(DCObjectType.countAnim);
-		if(tournamentType != 4)
+		if(tournamentType != (int)GameTournament.practice)
 		{
 			DCObjectProvider.Instance.startupObject(DCObjectType.hintWindow);
 		}

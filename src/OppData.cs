@@ -52,7 +52,7 @@ public class OppData
 		// Season 4 or later in tournament types other than 1 and 2 uses curves over season and
 		// round. Otherwise the values interpolate linearly over seasons 1 to 4; for example,
 		// season 2 gives t = 1/3.
-		if(pSeasonNumber > 3 && GameControl.Instance.tournamentType != 1 && GameControl.Instance.tournamentType != 2){
+		if(pSeasonNumber > 3 && GameControl.Instance.tournamentType != (int)CheckpointOffset.GunNDoll && GameControl.Instance.tournamentType != (int)CheckpointOffset.SecondFactory){
 			bullsEyeChance = UnityEngine.Mathf.Lerp(.62f, .75f, GameControl.Instance.oppLevelRoundCurve.Evaluate(pRoundNumber));
 			missChance = UnityEngine.Mathf.Lerp(0.25f, 0.07f, GameControl.Instance.oppLevelingCurve.Evaluate(pSeasonNumber));
 			continuousBreakChance = UnityEngine.Mathf.Lerp(0.5f, 0.6f, GameControl.Instance.oppLevelRoundCurve.Evaluate(pRoundNumber));
@@ -71,7 +71,7 @@ public class OppData
 	}
 	private void hightLeveling(int pSeasonNumber, int pRoundNumber)
 	{
-		if(pSeasonNumber > 3 && GameControl.Instance.tournamentType != 1 && GameControl.Instance.tournamentType != 2){
+		if(pSeasonNumber > 3 && GameControl.Instance.tournamentType != (int)CheckpointOffset.GunNDoll && GameControl.Instance.tournamentType != (int)CheckpointOffset.SecondFactory){
 			bullsEyeChance = UnityEngine.Mathf.Lerp(.63f, .77f, GameControl.Instance.oppLevelRoundCurve.Evaluate(pRoundNumber));
 			missChance = UnityEngine.Mathf.Lerp(0.23f, 0.06f, GameControl.Instance.oppLevelingCurve.Evaluate(pSeasonNumber));
 			continuousBreakChance = UnityEngine.Mathf.Lerp(0.6f, 0.7f, GameControl.Instance.oppLevelRoundCurve.Evaluate(pRoundNumber));

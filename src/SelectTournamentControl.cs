@@ -119,7 +119,7 @@ public class SelectTournamentControl : DCAnimSimpleObject
 			return;
 		
 		isNextButtonPress = true;
-		GameControl.Instance.tournamentType = 4;
+		GameControl.Instance.tournamentType = (int)GameTournament.practice;
 		buttonAct_next();
 	}
 	
@@ -128,12 +128,12 @@ public class SelectTournamentControl : DCAnimSimpleObject
 			return;
 		
 		isNextButtonPress = true;
-		GameControl.Instance.tournamentType = 0;
+		GameControl.Instance.tournamentType = (int)CheckpointOffset.MachineFactory;
 		buttonAct_next();
 	}
 	public void buttonAct_t2() {
 
-		if(GameControl.Instance.userData.getCheckpointData(1).isLocked) {
+		if(GameControl.Instance.userData.getCheckpointData((int)CheckpointOffset.GunNDoll).isLocked) {
 			
 			var dic = new System.Collections.Generic.Dictionary<string, string>();
 			dic.Add("message", Localization.Get("prevUnlock1"));
@@ -148,13 +148,13 @@ public class SelectTournamentControl : DCAnimSimpleObject
 
 		isNextButtonPress = true;
 		
-		GameControl.Instance.tournamentType = 1;
+		GameControl.Instance.tournamentType = (int)CheckpointOffset.GunNDoll;
 		buttonAct_next();
 	}
 	
 	public void buttonAct_t3() {
 
-		if(GameControl.Instance.userData.getCheckpointData(2).isLocked) {
+		if(GameControl.Instance.userData.getCheckpointData((int)CheckpointOffset.SecondFactory).isLocked) {
 			
 			var dic = new System.Collections.Generic.Dictionary<string, string>();
 			dic.Add("message",Localization.Get("prevUnlock2"));
@@ -168,11 +168,11 @@ public class SelectTournamentControl : DCAnimSimpleObject
 			return;
 		
 		isNextButtonPress = true;
-		GameControl.Instance.tournamentType = 2;
+		GameControl.Instance.tournamentType = (int)CheckpointOffset.SecondFactory;
 		buttonAct_next();
 	}
 	public void buttonAct_t4() {
-		if(GameControl.Instance.userData.getCheckpointData(3).isLocked) {
+		if(GameControl.Instance.userData.getCheckpointData((int)CheckpointOffset.ThirdFactory).isLocked) {
 		
 			var dic = new System.Collections.Generic.Dictionary<string, string>();
 			dic.Add("message",Localization.Get("prevUnlock3"));
@@ -188,7 +188,7 @@ public class SelectTournamentControl : DCAnimSimpleObject
 			return;
 		
 		isNextButtonPress = true;
-		GameControl.Instance.tournamentType = 3;
+		GameControl.Instance.tournamentType = (int)CheckpointOffset.ThirdFactory;
 		buttonAct_next();
 	}
 	
@@ -212,15 +212,15 @@ public class SelectTournamentControl : DCAnimSimpleObject
 	
 	// restart buttons
 	public void button_restart0() {
-		UIMenuControl.popMenu(DCObjectType.reviveMenu, 0);
+		UIMenuControl.popMenu(DCObjectType.reviveMenu, (int)CheckpointOffset.MachineFactory);
 	}
 	public void button_restart1() {
-		UIMenuControl.popMenu(DCObjectType.reviveMenu, 1);
+		UIMenuControl.popMenu(DCObjectType.reviveMenu, (int)CheckpointOffset.GunNDoll);
 	}
 	public void button_restart2() {
-		UIMenuControl.popMenu(DCObjectType.reviveMenu, 2);
+		UIMenuControl.popMenu(DCObjectType.reviveMenu, (int)CheckpointOffset.SecondFactory);
 	}
 	public void button_restart3() {
-		UIMenuControl.popMenu(DCObjectType.reviveMenu, 3);
+		UIMenuControl.popMenu(DCObjectType.reviveMenu, (int)CheckpointOffset.ThirdFactory);
 	}
 }

@@ -140,7 +140,7 @@ public class TargetProvider : DCObject
 			DCObjectType[] items = { DCObjectType.item_genarade, DCObjectType.item_x2, DCObjectType.item_speedLoader };
 			return items[Random.Range(0, items.Length)];
 		}
-		if(r < itemChance + (GameControl.Instance.tournamentType == 4 ? eventPumpkinChance : pumpkinChance))
+		if(r < itemChance + (GameControl.Instance.tournamentType == (int)GameTournament.practice ? eventPumpkinChance : pumpkinChance))
 		{
 			return DCObjectType.pumpkin;
 		}

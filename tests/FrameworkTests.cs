@@ -65,12 +65,12 @@ public class FrameworkTests
 		Assert.Equal(1000, ud.CoinNum);
 		Assert.Equal("GN01", ud.getGroupedEquipedItem("GN"));
 		ud.CoinNum = 1234;
-		ud.getCheckpointData(0).SeasonNum = 3;
+		ud.getCheckpointData((int)CheckpointOffset.MachineFactory).SeasonNum = 3;
 		DCFileManager.writeCacheFile("userData");
 		DCFileManager.clearCache();
 		UserData again = DCFileManager.readFileBody("userData") as UserData;
 		Assert.Equal(1234, again.CoinNum);
-		Assert.Equal(3, again.getCheckpointData(0).SeasonNum);
+		Assert.Equal(3, again.getCheckpointData((int)CheckpointOffset.MachineFactory).SeasonNum);
 		UserData copy = DCFileManager.ByteArrayToObject<UserData>(DCFileManager.ToByteArray(again));
 		Assert.Equal(1234, copy.CoinNum);
 	}

@@ -180,7 +180,7 @@ public class TournamentTests
 		Has(s, "seasonNumLabel: \"Season 1\"", "rankLabel: \"1st\"", "medalSprite: sprite img_trophy1", "prizeLabel: \"+(c)1000 +(b)3\"",
 			"scoreLabel: \"" + total + "\"");
 		Assert.Equal(new[] { 1000 + 120 + 220 + 320 + 520 + 1000, 8, 1, 2, 0 }, new[] { Gc.userData.CoinNum, Gc.userData.BucksNum, cpd.goldCount, cpd.SeasonNum, cpd.RoundsNum });
-		Assert.False(Gc.userData.getCheckpointData(1).isLocked);
+		Assert.False(Gc.userData.getCheckpointData((int)CheckpointOffset.GunNDoll).isLocked);
 		s = World.Run(p, "key escape", "wait 1", "tap titleMenu buttonAct_Start", "wait 1", "show");
 		Has(s, "seasonNumLabel0: \"SEASON 2/100\"", "seasonNumLabel1: \"SEASON 1/100\"");
 	}
@@ -215,7 +215,7 @@ public class TournamentTests
 	public void OppDataOrderPutsThePlayerFirstOnTiesAndPassesThoseAboveTheClearLine()
 	{
 		Player p = World.Start();
-		Gc.tournamentType = 0;
+		Gc.tournamentType = (int)CheckpointOffset.MachineFactory;
 		CheckPointData cpd = Gc.getCheckPointData();
 		Gc.oppDataInit();
 		List<OppData> rivals = Gd.oppScoreTable.ToList();
@@ -248,7 +248,7 @@ public class TournamentTests
 	{
 		Player p = World.Start();
 		World.Run(p, "tap titleMenu buttonAct_Start", "wait 1");
-		CheckPointData cpd = Gc.userData.getCheckpointData(0);
+		CheckPointData cpd = Gc.userData.getCheckpointData((int)CheckpointOffset.MachineFactory);
 		cpd.SeasonNum = 3;
 		string s = World.Run(p, "tap selectTournament buttonAct_t1", "wait 1", "tap tournamentIntro buttonAct_next", "wait 1", "show");
 		Has(s, "retrySeasonLabel: \"2/Pass\"", "retrySeasonCostLabel: \"(c)1000\"", "coinLabel: \"1000\"");
