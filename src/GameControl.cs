@@ -696,18 +696,18 @@ public class GameControl : DCObject
 		
 		while(true)
 		{
-			OppData sterndOpp = tempOppList[0];
+			OppData largeOpp = tempOppList[0];
 			int largeOppIndex = 0;
 			for(int j=1; j < tempOppList.Count; j++)
 			{
-				if(sterndOpp.score < tempOppList[j].score)
+				if(largeOpp.score < tempOppList[j].score)
 				{
-					sterndOpp = tempOppList[j];
+					largeOpp = tempOppList[j];
 					largeOppIndex = j;
 				}
 			}
 			
-			retOppList.Add(sterndOpp);
+			retOppList.Add(largeOpp);
 			tempOppList.RemoveAt(largeOppIndex);
 			
 			if(tempOppList.Count <= 1)

@@ -74,21 +74,21 @@ public class MainUIControl : DCAnimSimpleObject
 		myScoreLabel[0].color = rank <= checkRank ? roundPassColor : roundFaileColor;
 		myScoreLabel[1].text = GameControl.Instance.userName;
 		myScoreLabel[2].text = score.ToString();
-		OppData one;
-		OppData prevOpp = null;
-		one = gd.getOppByScoreNear(score, true);
-		if(one != null)
+		OppData prevOpp;
+		OppData nextOpp = null;
+		prevOpp = gd.getOppByScoreNear(score, true);
+		if(prevOpp != null)
 		{
-			rank = gd.getRank(one.score);
+			rank = gd.getRank(prevOpp.score);
 			prevScoreAnchor.SetActive(true);
 			prevScoreLabel[0].text = DCUtility.getNumberSeqString(rank);
 			prevScoreLabel[0].color = rank <= checkRank ? roundPassColor : roundFaileColor;
-			prevScoreLabel[1].text = one.name;
-			prevScoreLabel[2].text = one.score.ToString();
-			prevReloadMark.gameObject.SetActive(one.reloadState);
-			prevBullsMark.gameObject.SetActive(!one.reloadState && one.bullsState);
+			prevScoreLabel[1].text = prevOpp.name;
+			prevScoreLabel[2].text = prevOpp.score.ToString();
+			prevReloadMark.gameObject.SetActive(prevOpp.reloadState);
+			prevBullsMark.gameObject.SetActive(!prevOpp.reloadState && prevOpp.bullsState);
 			distToPrev.SetActive(true);
-			distToPrevLabel.text = string.Format("+{0}", (one.score - score).ToString());
+			distToPrevLabel.text = string.Format("+{0}", (prevOpp.score - score).ToString());
 		}
 		else
 		{
@@ -98,10 +98,10 @@ public class MainUIControl : DCAnimSimpleObject
 				
 		// The rival below me is shown as rank+1, one place after the rank getRank returns for its
 		// score.
-		prevOpp = gd.getOppByScoreNear(score, false);
-		if(prevOpp != null)
+		nextOpp = gd.getOppByScoreNear(score, false);
+		if(nextOpp != null)
 		{
-			rank = gd.getRank(prevOpp.score);
+			rank = gd.getRank(nextOpp.score);
 			if(!nextScoreAnchor.activeSelf)
 			{
 				nextScoreAnchor.SetActive(true);
@@ -109,12 +109,12 @@ public class MainUIControl : DCAnimSimpleObject
 
 			nextScoreLabel[0].text = DCUtility.getNumberSeqString(rank+1);
 			nextScoreLabel[0].color = rank+1 <= checkRank ? roundPassColor : roundFaileColor;
-			nextScoreLabel[1].text = prevOpp.name;
-			nextScoreLabel[2].text = prevOpp.score.ToString();
-			nextReloadMark.gameObject.SetActive(prevOpp.reloadState);
-			nextBullsMark.gameObject.SetActive(!prevOpp.reloadState && prevOpp.bullsState);
+			nextScoreLabel[1].text = nextOpp.name;
+			nextScoreLabel[2].text = nextOpp.score.ToString();
+			nextReloadMark.gameObject.SetActive(nextOpp.reloadState);
+			nextBullsMark.gameObject.SetActive(!nextOpp.reloadState && nextOpp.bullsState);
 			distToNext.SetActive(true);
-			distToNextLabel.text = string.Format("-{0}", (score - prevOpp.score).ToString());
+			distToNextLabel.text = string.Format("-{0}", (score - nextOpp.score).ToString());
 		}
 		else
 		{
@@ -139,7 +139,7 @@ public class MainUIControl : DCAnimSimpleObject
 			}
 		}
 		// The trophy and pass/fail cues are only touched when at least one rival is shown.
-		if(one != null || prevOpp != null)
+		if(prevOpp != null || nextOpp != null)
 		{ 
 			// 순위 텍스트 설정
 			switch(lastMyRank)
@@ -191,29 +191,29 @@ public class MainUIControl : DCAnimSimpleObject
 		// themselves.
 		if(myOldRank == lastMyRank)
 		{
-			if(one != null)
+			if(prevOpp != null)
 			{
-				if(oldPrevRanker != string.Empty && oldPrevRanker != one.name)
+				if(oldPrevRanker != string.Empty && oldPrevRanker != prevOpp.name)
 				{
 					prevScoreAnchor.animation.Play("ui-mainUI-rankUp");
 				}
 			}
-			if(prevOpp != null)
+			if(nextOpp != null)
 			{
-				if(oldNextRanker != string.Empty && oldNextRanker != prevOpp.name)
+				if(oldNextRanker != string.Empty && oldNextRanker != nextOpp.name)
 				{
 					nextScoreAnchor.animation.Play("ui-mainUI-rankDown");
 				}
 			}
 		}
 
-		if(one != null)
-		{
-			oldPrevRanker = one.name;
-		}
 		if(prevOpp != null)
 		{
-			oldNextRanker = prevOpp.name;
+			oldPrevRanker = prevOpp.name;
+		}
+		if(nextOpp != null)
+		{
+			oldNextRanker = nextOpp.name;
 		}
 		myOldRank = lastMyRank;
 		oldScore = score;

@@ -43,8 +43,8 @@ public class PauseMenuControl : DCAnimSimpleObject
 			if(GameControl.Instance.tournamentType == (int)GameTournament.practice)
 			{
 				
-				DCObject target = DCObjectProvider.Instance.getObject(DCObjectType.loading);
-				target.OnActionImpact += nextPracticeResult;
+				DCObject loadingObj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
+				loadingObj.OnActionImpact += nextPracticeResult;
 				DCObjectProvider.Instance.startupObject(DCObjectType.loading);
 				// The time scale is restored here because the loading screen has to animate before
 				// this menu quits.
@@ -52,8 +52,8 @@ public class PauseMenuControl : DCAnimSimpleObject
 			}
 			else
 			{
-				DCObject target = DCObjectProvider.Instance.getObject(DCObjectType.loading);
-				target.OnActionImpact += nextEliminated;
+				DCObject loadingObj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
+				loadingObj.OnActionImpact += nextEliminated;
 				DCObjectProvider.Instance.startupObject(DCObjectType.loading);
 				Time.timeScale = 1.0f;
 			}
@@ -62,10 +62,10 @@ public class PauseMenuControl : DCAnimSimpleObject
 	
 	public void nextPracticeResult()
 	{
-		DCObject target = DCObjectProvider.Instance.getObject(DCObjectType.loading);
+		DCObject loadingObj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
 		// The handler is removed first so that a later loading screen does not trigger this step
 		// again.
-		target.OnActionImpact -= nextPracticeResult;
+		loadingObj.OnActionImpact -= nextPracticeResult;
 		DCObjectProvider.Instance.quitObject(DCObjectType.loading);
 		
 		GameControl.Instance.nextStep(DCGameStep.practiceResult);
@@ -74,8 +74,8 @@ public class PauseMenuControl : DCAnimSimpleObject
 	
 	public void nextEliminated()
 	{
-		DCObject target = DCObjectProvider.Instance.getObject(DCObjectType.loading);
-		target.OnActionImpact -= nextEliminated;
+		DCObject loadingObj = DCObjectProvider.Instance.getObject(DCObjectType.loading);
+		loadingObj.OnActionImpact -= nextEliminated;
 		DCObjectProvider.Instance.quitObject(DCObjectType.loading);
 		
 		GameControl.Instance.nextStep(DCGameStep.eliminated);

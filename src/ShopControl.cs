@@ -152,8 +152,8 @@ public class ShopControl : DCAnimSimpleObject
 	/// </summary>
 	public void selectGunItem(string id){
 		int i=0;
-		foreach(string ii in gunItemTable){
-			if(ii==id){
+		foreach(string itemId in gunItemTable){
+			if(itemId==id){
 				showWindowGun = i;
 				break;
 			}

@@ -30,26 +30,26 @@ public class xcOppUIControl : DCAnimSimpleObject {
 		GameControl.Instance.gameData.lastRank = rank;
 		youLabel.text = string.Format("{0}. You\n{1}", rank, score);
 		
-		OppData one;
-		OppData prevOpp = null;
-		one = GameControl.Instance.gameData.getOppByScoreNear(score, true);
-		if(one != null)
+		OppData prevOpp;
+		OppData nextOpp = null;
+		prevOpp = GameControl.Instance.gameData.getOppByScoreNear(score, true);
+		if(prevOpp != null)
 		{
-			rank = GameControl.Instance.gameData.getRank(one.score);
-			prevLable.text = string.Format("{0}. {1}\n{2}", rank, one.name, one.score);
+			rank = GameControl.Instance.gameData.getRank(prevOpp.score);
+			prevLable.text = string.Format("{0}. {1}\n{2}", rank, prevOpp.name, prevOpp.score);
 		}
 		else
 		{
 			prevLable.text = "---";
 		}
 		
-		prevOpp = GameControl.Instance.gameData.getOppByScoreNear(score, false);
-		if(prevOpp != null)
+		nextOpp = GameControl.Instance.gameData.getOppByScoreNear(score, false);
+		if(nextOpp != null)
 		{
-			rank = GameControl.Instance.gameData.getRank(prevOpp.score);
+			rank = GameControl.Instance.gameData.getRank(nextOpp.score);
 			// Shown one place after the rank that getRank returns for that score, in the same way
 			// as the main HUD.
-			nextLebal.text = string.Format("{0}. {1}\n{2}", rank+1, prevOpp.name, prevOpp.score);
+			nextLebal.text = string.Format("{0}. {1}\n{2}", rank+1, nextOpp.name, nextOpp.score);
 		}
 		else
 		{
