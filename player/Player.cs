@@ -68,24 +68,24 @@ public class Player
 
 	public void Execute(string line)
 	{
-		string[] a = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-		if(a.Length == 0 || a[0].StartsWith("#")) return;
+		string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if(words.Length == 0 || words[0].StartsWith("#")) return;
 		try
 		{
-			switch(a[0])
+			switch(words[0])
 			{
-			case "wait": Wait(F(a, 1)); break;
-			case "tap": Tap(Arg(a, 1), Arg(a, 2), a.Skip(3).ToArray()); Frame(); break;
-			case "key": Input.SetKeyDown(Arg(a, 1)); Frame(); break;
+			case "wait": Wait(FloatArg(words, 1)); break;
+			case "tap": Tap(Arg(words, 1), Arg(words, 2), words.Skip(3).ToArray()); Frame(); break;
+			case "key": Input.SetKeyDown(Arg(words, 1)); Frame(); break;
 			case "touch":
-				Input.SetMousePosition(new Vector3(F(a, 1), F(a, 2), 0));
+				Input.SetMousePosition(new Vector3(FloatArg(words, 1), FloatArg(words, 2), 0));
 				Input.SetMouseButton(0, true);
 				Frame();
 				Input.SetMouseButton(0, false);
 				Frame();
 				break;
 			case "drag":
-				Vector3 p1 = new Vector3(F(a, 1), F(a, 2), 0), p2 = new Vector3(F(a, 3), F(a, 4), 0);
+				Vector3 p1 = new Vector3(FloatArg(words, 1), FloatArg(words, 2), 0), p2 = new Vector3(FloatArg(words, 3), FloatArg(words, 4), 0);
 				Input.SetMousePosition(p1);
 				Input.SetMouseButton(0, true);
 				Frame();
@@ -97,12 +97,12 @@ public class Player
 				Input.SetMouseButton(0, false);
 				Frame();
 				break;
-			case "tilt": Input.SetAcceleration(new Vector3(F(a, 1), F(a, 2), a.Length > 3 ? F(a, 3) : 0)); break;
-			case "set": Set(Arg(a, 1), Arg(a, 2), string.Join(" ", a.Skip(3))); break;
+			case "tilt": Input.SetAcceleration(new Vector3(FloatArg(words, 1), FloatArg(words, 2), words.Length > 3 ? FloatArg(words, 3) : 0)); break;
+			case "set": Set(Arg(words, 1), Arg(words, 2), string.Join(" ", words.Skip(3))); break;
 			case "click": GUILayout.Click(line.Trim().Substring(5).Trim()); Frame(); break;
-			case "scene": Engine.Reset(); Engine.LoadScene(Arg(a, 1)); Frame(); break;
+			case "scene": Engine.Reset(); Engine.LoadScene(Arg(words, 1)); Frame(); break;
 			case "show": Output.Write(Show()); break;
-			default: throw new Exception("unknown command " + a[0]);
+			default: throw new Exception("unknown command " + words[0]);
 			}
 		}
 		catch(Exception e)
@@ -113,15 +113,15 @@ public class Player
 		Output.Flush();
 	}
 
-	static string Arg(string[] a, int i)
+	static string Arg(string[] words, int i)
 	{
-		if(i >= a.Length) throw new Exception("missing argument " + i + " of " + a[0]);
-		return a[i];
+		if(i >= words.Length) throw new Exception("missing argument " + i + " of " + words[0]);
+		return words[i];
 	}
 
-	static float F(string[] a, int i)
+	static float FloatArg(string[] words, int i)
 	{
-		return float.Parse(Arg(a, i), inv);
+		return float.Parse(Arg(words, i), inv);
 	}
 
 	// the provider's started object of that type, else null
@@ -283,10 +283,10 @@ public class Player
 			if(place.IsMatch(f.Name)) continue;
 			object v = f.GetValue(o);
 			if(v is GameObject && On((GameObject)v) && !(o is Component && ((Component)o).gameObject == (GameObject)v)) yield return prefix + f.Name;
-			GameObject[] a = v as GameObject[];
-			if(a != null && a.Any(On)) yield return prefix + f.Name + "[" + string.Join(",", Enumerable.Range(0, a.Length).Where(i => On(a[i]))) + "]";
+			GameObject[] objects = v as GameObject[];
+			if(objects != null && objects.Any(On)) yield return prefix + f.Name + "[" + string.Join(",", Enumerable.Range(0, objects.Length).Where(i => On(objects[i]))) + "]";
 			Array arr = v as Array;
-			if(arr == null || a != null || !f.FieldType.GetElementType().IsDefined(typeof(SerializableAttribute), false) || f.FieldType.GetElementType().IsValueType) continue;
+			if(arr == null || objects != null || !f.FieldType.GetElementType().IsDefined(typeof(SerializableAttribute), false) || f.FieldType.GetElementType().IsValueType) continue;
 			for(int i = 0; i < arr.Length; i++)
 			{
 				if(arr.GetValue(i) != null) foreach(string s in Shown(arr.GetValue(i), prefix + f.Name + "[" + i + "].")) yield return s;

@@ -230,8 +230,8 @@ public static class Scenes
 	// fills each public field that is still empty with a child object carrying what the field holds
 	public static void Fill(object target, GameObject under, DCObject owner)
 	{
-		Type ot = target.GetType();
-		foreach(FieldInfo f in ot.GetFields(BindingFlags.Public | BindingFlags.Instance))
+		Type targetType = target.GetType();
+		foreach(FieldInfo f in targetType.GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
 			Type t = f.FieldType;
 			object v = f.GetValue(target);
@@ -264,7 +264,7 @@ public static class Scenes
 			}
 		}
 		string own;
-		if(target is Component && clipTable.TryGetValue(ot.Name, out own))
+		if(target is Component && clipTable.TryGetValue(targetType.Name, out own))
 		{
 			foreach(string c in own.Split(',')) Clip(under, c, false, -1, -1);
 		}

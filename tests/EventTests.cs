@@ -29,13 +29,13 @@ public class EventTests
 			World.Run(p, "wait 0.5");
 			return;
 		}
-		int g = eye ? 4 : 2;
+		int xGroup = eye ? 4 : 2;
 		GameData gd = GameControl.Instance.gameData;
 		// a touch while the drum reloads fires nothing: touch again
-		for(int i = 0, n = -1; i < 8 && gd.BulletNum != n - 1; i++)
+		for(int i = 0, bulletsBefore = -1; i < 8 && gd.BulletNum != bulletsBefore - 1; i++)
 		{
-			n = gd.BulletNum;
-			World.Run(p, "touch " + m.Groups[g].Value + " " + (int.Parse(m.Groups[g + 1].Value) + (eye ? 0 : 50)));
+			bulletsBefore = gd.BulletNum;
+			World.Run(p, "touch " + m.Groups[xGroup].Value + " " + (int.Parse(m.Groups[xGroup + 1].Value) + (eye ? 0 : 50)));
 		}
 		World.Run(p, "wait 0.5");
 	}

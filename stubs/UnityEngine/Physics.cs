@@ -122,8 +122,8 @@ namespace UnityEngine
 
 		static bool Overlap(Bounds a, Bounds b, bool flat)
 		{
-			Vector3 p = a.min, q = a.max, r = b.min, s = b.max;
-			return p.x < s.x && q.x > r.x && p.y < s.y && q.y > r.y && (flat || (p.z < s.z && q.z > r.z));
+			Vector3 aMin = a.min, aMax = a.max, bMin = b.min, bMax = b.max;
+			return aMin.x < bMax.x && aMax.x > bMin.x && aMin.y < bMax.y && aMax.y > bMin.y && (flat || (aMin.z < bMax.z && aMax.z > bMin.z));
 		}
 
 		// Moves the bodies (in sub-steps short enough that a fast body does not pass through a box)
